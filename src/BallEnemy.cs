@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class BallEnemy : MonoBehaviour
 {
     private GameObject playerObject;
-    private GameLogic gameLogic;
+    protected GameLogic gameLogic;
 	private Rigidbody2D rigidBody;
     public CircleSFX circleSFX;
     public SpriteRenderer ppOverLay;
@@ -247,15 +247,15 @@ public class BallEnemy : MonoBehaviour
 
         if (_playerDeath == true)
         {
-            gameLogic.GetEnemyList().Remove(new KeyValuePair<GameObject, BallEnemy>(gameObject, this));
+            RemoveFromEnemyList();
             Destroy(gameObject);
         }
         else
         {
-            gameLogic.GetEnemyList().Remove(new KeyValuePair<GameObject, BallEnemy>(gameObject, this));
+            RemoveFromEnemyList();
             // On a normal death the ball waits in the destroy list; DestroyObject later awards the
             // score and removes it.
-            gameLogic.GetEnemyDestroyList().Add(this);
+            AddToEnemyDestroyList();
             if (gameLogic.GetCanPickEnemies() == true)
             {
                 circleSFX.DecoupleAndDestroy(0.5f);
@@ -270,6 +270,17 @@ public class BallEnemy : MonoBehaviour
             // position.
             Invoke("DeathParticleFx", 0.05f);
         }
+    }
+
+    // BallEnemyBoss overrides these two to use the boss lists.
+    protected virtual void RemoveFromEnemyList()
+    {
+        gameLogic.GetEnemyList().Remove(new KeyValuePair<GameObject, BallEnemy>(gameObject, this));
+    }
+
+    protected virtual void AddToEnemyDestroyList()
+    {
+        gameLogic.GetEnemyDestroyList().Add(this);
     }
 
     private void DeathParticleFx()

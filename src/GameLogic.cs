@@ -440,7 +440,7 @@ public class GameLogic : MonoBehaviour {
 		Color bgColor = GetBackgroundColor ();
 		HSBColor hColor = HSBColor.FromColor (bgColor);
 		// Shifts the hue away from the background so the line contrasts with it.
-		hColor.h -= TFTools.WrapValue (hColor.h, TFTools.ConvertFrom255 (-150f), 0f, 1f);
+		hColor.h = TFTools.WrapValue (hColor.h, TFTools.ConvertFrom255 (-150f), 0f, 1f);
 		LineLerp lineLerp = lineObj.GetComponent<LineLerp> ();
 		lineLerp.Initialize (_sourceBP.transform.position, scorePosition, 0.3f, hColor.ToColor (), this);
 		lineList.Add(lineLerp);
@@ -608,7 +608,7 @@ public class GameLogic : MonoBehaviour {
 		
 		AudioSource audioS = soundFx.GetComponent<AudioSource>();
 
-		if (_soundEffect == SoundManager.SoundEffect.melon) {
+		if (_soundEffect == SoundManager.SoundEffect.pMellon) {
 			audioS.volume = 0.5f;
 		}
 
@@ -1540,6 +1540,7 @@ public class GameLogic : MonoBehaviour {
 	}
 
 	void CheckSubmitStats() {
+		StartCoroutine (GetWebLogic ().SubmitStats ());
 	}
 
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using PowerUpLogic;
+using static PowerUpLogic;
 
 
 /// <summary>

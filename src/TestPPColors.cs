@@ -10,7 +10,7 @@ public class TestPPColors : MonoBehaviour {
 		HSBColor hsbCol = HSBColor.FromColor(ps.startColor);
 
 		// Shifts hue by 0.1 and keeps it within 0 to 1, so 0.95 becomes 0.05.
-		hsbCol.h = MelsaNix.WrapValue(hsbCol.h, 0.1f, 0.0f, 1.0f);
+		hsbCol.h = TFTools.WrapValue(hsbCol.h, 0.1f, 0.0f, 1.0f);
 		hsbCol.s *= 0.8f;
 		hsbCol.b *= 0.6f;
 

@@ -49,6 +49,30 @@ public class WebLogic : MonoBehaviour {
 		}
 	}
 
+	// Asks the stats server whether to send ("1": yes), then sends the recorded statistics
+	public IEnumerator SubmitStats() {
+		WWW check_get = new WWW(checkSubmitURL);
+		yield return check_get;
+		if (check_get.error != null || check_get.text != "1") {
+			yield break;
+		}
+		string stats = "&phoneid=" + SystemInfo.deviceUniqueIdentifier +
+			"&gamesplayed=" + PlayerPrefs.GetInt("gamesPlayed", 0) +
+			"&gametime=" + PlayerPrefs.GetFloat("gameTime", 0f) +
+			"&installdate=" + PlayerPrefs.GetString("installDate");
+		for (int i = 0; i < 9; i++) { // characters 0-8
+			stats += "&charplayed" + i + "=" + PlayerPrefs.GetInt("charplayed" + i, 0);
+		}
+
+		WWW stats_post = new WWW(postSubmitURL + stats + "&hash=" + Md5Sum(stats + postStatsSecretKey));
+		yield return stats_post;
+		if (stats_post.error != null) {
+			print("There was an error posting the statistics: " + stats_post.error);
+		} else {
+			print("Posted Statistics!");
+		}
+	}
+
 	private IEnumerator RequestCheckScore(ScoreEntry _scoreEntry) {
 
 		WWW hs_get = new WWW(checkScoreURL + "score=" + _scoreEntry.score);
