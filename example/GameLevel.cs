@@ -8,11 +8,20 @@
 // - "BackgroundSprite", "BackgroundSpriteOuter" (their colours follow the combo), "CloudGenerators".
 // - "Main Camera": follows the player (Player.UpdateCamera), 20 units high at rest.
 // - The four walls (tag "Wall", named as Player and BallEnemy check them) around x 0..35, y -14..14.
+// - The layer collision settings (Physics2D.IgnoreLayerCollision), kept by the engine from then on.
 using UnityEngine;
 
 public static class GameLevel {
 
 	public static void Build() {
+		// The project's layer collision settings: character 3's melon reach meets the player only
+		// (P3_BallCollision picks its melon on any trigger contact).
+		for (int layer = 0; layer < 32; layer++) {
+			if (layer != GamePrefabs.PlayerLayer) {
+				Physics2D.IgnoreLayerCollision(GamePrefabs.ReachLayer, layer);
+			}
+		}
+
 		GameObject scripts = global::Build.Obj("GameScripts");
 		GameLogic gameLogic = scripts.AddComponent<GameLogic>();
 		UIBuffManager buffManager = scripts.AddComponent<UIBuffManager>();

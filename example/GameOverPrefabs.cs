@@ -54,7 +54,7 @@ public static class GameOverPrefabs {
 
 		gameOver.buttonList = new UIButton[] {
 			Button("Button_PlayAgain", root, -220f, -220f, "gButtonPlayAgain", gameOver, "GameOver_Button_PlayAgain"),
-			Button("Button_MainMenu", root, 0f, -220f, "gButtonMainMenu", gameOver, "GameOver_Button_MainMenu"),
+			Button("Button_GameOverMainMenu", root, 0f, -220f, "gButtonMainMenu", gameOver, "GameOver_Button_MainMenu"),
 			Button("Button_Tweet", root, 220f, -220f, "gButtonTweet", gameOver, "GameOver_Button_Tweet")
 		};
 		return root;
@@ -76,6 +76,7 @@ public static class GameOverPrefabs {
 		enterName.labelName = Label("Input_Name", root, 0f, 0f, "");
 		enterName.uiInput = enterName.labelName.gameObject.AddComponent<UIInput>();
 		enterName.uiInput.label = enterName.labelName;
+		enterName.uiInput.onSubmit.Add(new EventDelegate(enterName, "GameOver_Button_Submit"));
 		Button("Button_Submit", root, 0f, -100f, "gButtonSubmit", enterName, "GameOver_Button_Submit");
 
 		GameObject duo = Build.Obj("Ribbon_Duo", root, 0f, 120f);

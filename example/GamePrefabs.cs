@@ -1,13 +1,18 @@
 // The game level's prefabs (player characters, melons, Grumpies, power-ups, the in-game UI pieces, effects and sounds), built in code as the scripts look them up.
 //
-// Sizes (world units, before the scale GameLogic gives): player body radius 0.5 (scaled in to 1.3);
-// melon 0.5 solid with a 1.0 pickup trigger (scale 0.5); Grumpy 0.9 solid with a 1.0 touch trigger
-// (scale 0.5, the boss 0.7); power-up 0.5 solid with a 0.8 pickup trigger (scale 0.5, grown by
-// BallPowerUp.Awake). Each trigger reaches a little beyond its solid body, so a touch is reported
-// before the bodies push each other.
+// Sizes (radii in the prefab, before the scale GameLogic gives): player body 0.5 (scaled in to
+// 1.3); melon 0.5 solid, a 1.4 pickup trigger and character 3's 2.0 one (scale 0.5); Grumpy 0.8
+// solid and a 0.9 touch trigger (scale 0.5, the boss 0.7); power-up 0.5 solid and a 0.8 pickup
+// trigger (scale 0.5, grown by BallPowerUp.Awake). Each trigger reaches a little beyond its solid
+// body, so a touch is reported before the bodies push each other.
 using UnityEngine;
 
 public static class GamePrefabs {
+
+	// Layers (GameLevel sets which ones meet): the player, and character 3's wider melon reach,
+	// which meets the player only. Grumpies turn to layer 9 themselves when they turn harmful.
+	public const int PlayerLayer = 8;
+	public const int ReachLayer = 10;
 
 	// Per character id: the theme colour Player keeps.
 	static readonly Color[] themes = {
@@ -76,6 +81,7 @@ public static class GamePrefabs {
 	static GameObject PlayerCharacter(int _id) {
 		GameObject root = global::Build.Obj("Player" + _id);
 		root.tag = "Player";
+		root.layer = PlayerLayer;
 		Rigidbody2D body = root.AddComponent<Rigidbody2D>();
 		body.interpolation = RigidbodyInterpolation2D.Interpolate;
 		root.AddComponent<CircleCollider2D>().radius = 0.5f;
@@ -85,15 +91,13 @@ public static class GamePrefabs {
 		player.rBody = Sprite("Body", root, 0f, 0f, "PlayerGameSprites/player" + _id);
 		player.rEarLeft = Sprite("EarLeft", root, -0.3f, 0.45f, "PlayerGameSprites/pEar" + _id);
 		player.rEarRight = Sprite("EarRight", root, 0.3f, 0.45f, "PlayerGameSprites/pEar" + _id);
-		player.rEyeWhite = Sprite("EyeWhite", root, 0f, 0.15f, "PlayerGameSprites/pEyesWhite");
-		player.rEyeWhite.transform.localPosition = new Vector3(0f, 0.15f, -0.2f);
-		// Player reads the pupils' sprite name to reload "PlayerGameSprites/Eyes/<name>".
-		player.rEyeLeft = Sprite("EyeLeft", root, -0.12f, 0.15f, "PlayerGameSprites/Eyes/pEyes" + _id);
-		player.rEyeLeft.transform.localPosition = new Vector3(-0.12f, 0.15f, -0.3f);
-		player.rEyeRight = Sprite("EyeRight", root, 0.12f, 0.15f, "PlayerGameSprites/Eyes/pEyes" + _id);
-		player.rEyeRight.transform.localPosition = new Vector3(0.12f, 0.15f, -0.3f);
-		player.rMouth = Sprite("Mouth", root, 0f, -0.15f, "PlayerGameSprites/pMouthIndifferent");
-		player.rMouth.transform.localPosition = new Vector3(0f, -0.15f, -0.3f);
+		// In front of the body: the eye white (where Player puts it back after a lost life), then
+		// the pupils and the mouth. Player reads the pupils' sprite name to reload
+		// "PlayerGameSprites/Eyes/<name>".
+		player.rEyeWhite = Sprite("EyeWhite", root, 0f, 0.15f, "PlayerGameSprites/pEyesWhite", -0.2f);
+		player.rEyeLeft = Sprite("EyeLeft", root, -0.12f, 0.15f, "PlayerGameSprites/Eyes/pEyes" + _id, -0.3f);
+		player.rEyeRight = Sprite("EyeRight", root, 0.12f, 0.15f, "PlayerGameSprites/Eyes/pEyes" + _id, -0.3f);
+		player.rMouth = Sprite("Mouth", root, 0f, -0.15f, "PlayerGameSprites/pMouthIndifferent", -0.3f);
 		TrailRenderer trail = global::Build.Add<TrailRenderer>("Trail", root);
 		trail.time = 0.6f;
 		trail.gameObject.SetActive(false);
@@ -134,13 +138,14 @@ public static class GamePrefabs {
 
 		GameObject pickup = global::Build.Obj("Pickup", root);
 		CircleCollider2D trigger = pickup.AddComponent<CircleCollider2D>();
-		trigger.radius = 1f;
+		trigger.radius = 1.4f;
 		trigger.isTrigger = true;
 		pickup.AddComponent<BallPointPickup>().ballPoint = ballPoint;
 
 		GameObject p3 = global::Build.Obj("P3Collision", root);
+		p3.layer = ReachLayer;
 		CircleCollider2D p3Trigger = p3.AddComponent<CircleCollider2D>();
-		p3Trigger.radius = 1.6f;
+		p3Trigger.radius = 2f;
 		p3Trigger.isTrigger = true;
 		ballPoint.p3ExtraCollision = p3.AddComponent<P3_BallCollision>();
 		ballPoint.p3ExtraCollision.ballPoint = ballPoint;
@@ -159,15 +164,14 @@ public static class GamePrefabs {
 		Rigidbody2D body = root.AddComponent<Rigidbody2D>();
 		body.mass = 1f;
 		CircleCollider2D solid = root.AddComponent<CircleCollider2D>();
-		solid.radius = 0.9f;
+		solid.radius = 0.8f;
 		CircleCollider2D trigger = root.AddComponent<CircleCollider2D>();
-		trigger.radius = 1f;
+		trigger.radius = 0.9f;
 		trigger.isTrigger = true;
 		BallEnemy enemy = _boss ? root.AddComponent<BallEnemyBoss>() : root.AddComponent<BallEnemy>();
 		enemy.colliderList = new CircleCollider2D[] { solid, trigger };
-		enemy.rBody = Sprite("Body", root, 0f, 0f, _boss ? "EnemyGameSprites/enemyBoss" : "EnemyGameSprites/enemy2");
-		enemy.rEyes = Sprite("Eyes", root, 0f, 0.1f, "EnemyGameSprites/pEyesPupil_6");
-		enemy.rEyes.transform.localPosition = new Vector3(0f, 0.1f, -0.1f);
+		enemy.rBody = Sprite("Body", root, 0f, 0f, "EnemyGameSprites/enemy2");
+		enemy.rEyes = Sprite("Eyes", root, 0f, 0.1f, "EnemyGameSprites/pEyesPupil_6", -0.1f);
 		enemy.eyeTS = enemy.rEyes.gameObject.AddComponent<TweenScale>();
 		enemy.eyeTS.duration = 0.2f;
 		enemy.eyeTS.method = UITweener.Method.EaseInOut;
@@ -423,8 +427,11 @@ public static class GamePrefabs {
 
 	// ---- small builders ----
 
-	static SpriteRenderer Sprite(string _name, GameObject _parent, float _x, float _y, string _sprite) {
+	// A SpriteRenderer showing the placeholder sprite of that path ("" for none yet), _z in front of
+	// its parent when negative.
+	static SpriteRenderer Sprite(string _name, GameObject _parent, float _x, float _y, string _sprite, float _z = 0f) {
 		SpriteRenderer sprite = global::Build.Add<SpriteRenderer>(_name, _parent, _x, _y);
+		sprite.transform.localPosition = new Vector3(_x, _y, _z);
 		if (_sprite != "") {
 			sprite.sprite = Resources.Load<Sprite>(_sprite);
 		}

@@ -240,6 +240,8 @@ public class GlobalScripts : MonoBehaviour {
 			tgObject.GetComponent<UIButton>().enabled = true;
 			UISprite sp = GameObject.Find("Button_Sound").GetComponent<UISprite>();
 			soundManager.SetMuteButtonSprite(sp);
+			// The menu has no GameLogic.Start to end the transition, so its fade goes out from here.
+			GameObject.Find("TransitionFade").GetComponent<TransitionFade>().BeginFadeOut();
         }
 		else
 		{

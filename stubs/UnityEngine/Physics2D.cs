@@ -6,6 +6,12 @@ namespace UnityEngine {
 	public static class Physics2D {
 		// Collider pairs that overlapped in the last step, so Enter messages go out only when an overlap begins.
 		static HashSet<long> touching = new HashSet<long>();
+		// Layer pairs that never meet (the project's layer collision settings).
+		static HashSet<int> ignoredLayers = new HashSet<int>();
+
+		public static void IgnoreLayerCollision(int _layer1, int _layer2) {
+			ignoredLayers.Add(Math.Min(_layer1, _layer2) * 32 + Math.Max(_layer1, _layer2));
+		}
 
 		// A collider's place in the world for this step: a circle (radius r) or a box (half sizes hx, hy).
 		class Shape {
@@ -32,6 +38,11 @@ namespace UnityEngine {
 					Shape a = shapes[i];
 					Shape b = shapes[j];
 					if ((a.body == null && b.body == null) || (a.body != null && a.body == b.body)) {
+						continue;
+					}
+					int la = a.col.gameObject.layer;
+					int lb = b.col.gameObject.layer;
+					if (ignoredLayers.Contains(Math.Min(la, lb) * 32 + Math.Max(la, lb))) {
 						continue;
 					}
 					if (Math.Abs(a.x - b.x) >= a.hx + b.hx || Math.Abs(a.y - b.y) >= a.hy + b.hy) {
@@ -108,7 +119,7 @@ namespace UnityEngine {
 		}
 
 		static bool Movable(Rigidbody2D _body) {
-			return _body != null && !_body.isKinematic && !_body.IsSleeping();
+			return _body != null && !_body.IsSleeping();
 		}
 
 		// The normal (nx, ny) points from b to a. Pushes the movable bodies apart (by mass) and
@@ -195,11 +206,11 @@ namespace UnityEngine {
 
 	public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
 
-	// No gravity: only forces, drag and the velocity move it. Sleep holds it still until WakeUp.
+	// No gravity: only forces, drag and the velocity move it. Sleep holds it still (others bounce off
+	// it as off a wall) until WakeUp.
 	public class Rigidbody2D : Component {
 		public float mass = 1f;
 		public float drag;
-		public bool isKinematic;
 		public RigidbodyInterpolation2D interpolation;
 		Vector2 vel = new Vector2(0f, 0f);
 		Vector2 force = new Vector2(0f, 0f);
@@ -243,11 +254,9 @@ namespace UnityEngine {
 			if (sleeping) {
 				return;
 			}
-			if (!isKinematic) {
-				float m = Math.Max(mass, 0.0001f);
-				float damp = 1f / (1f + drag * _dt);
-				vel = new Vector2((vel.x + force.x / m * _dt) * damp, (vel.y + force.y / m * _dt) * damp);
-			}
+			float m = Math.Max(mass, 0.0001f);
+			float damp = 1f / (1f + drag * _dt);
+			vel = new Vector2((vel.x + force.x / m * _dt) * damp, (vel.y + force.y / m * _dt) * damp);
 			force = new Vector2(0f, 0f);
 			MoveBy(vel.x * _dt, vel.y * _dt);
 		}
