@@ -115,6 +115,8 @@ public static class GameOverPrefabs {
 		unlock.nameLabel = Label("Label_CharacterName", root, 0f, 140f, "");
 		unlock.unlockLabel = Label("Label_UnlockText", root, 0f, -80f, "");
 		unlock.closeButton = Button("Button_Close", root, 0f, -160f, "gButtonClose", unlock, "Button_Close");
+		// Off until the popup's script turns it on, as its Start leaves it.
+		unlock.closeButton.enabled = false;
 		unlock.buttonPlaySound = unlock.closeButton.gameObject.AddComponent<UIPlaySound>();
 		return root;
 	}

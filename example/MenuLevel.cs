@@ -36,9 +36,10 @@ public static class MenuLevel {
 		global.AddComponent<UIScoreEntries>();
 		UIButtons uiButtons = global.AddComponent<UIButtons>();
 		// Top speed is about playerSpeed * 0.02 / (mass * drag): 10 units a second, a little more per combo step.
-		globalScripts.playerSpeed = 1000f;
-		globalScripts.playerMass = 1f;
-		globalScripts.playerDrag = 2f;
+		// Drag 6 is what the Cherry power-up gives back when it ends.
+		globalScripts.playerSpeed = 600f;
+		globalScripts.playerMass = 0.2f;
+		globalScripts.playerDrag = 6f;
 		globalScripts.comboBonusSpeed = 15f;
 
 		SoundManager soundManager = global::Build.Add<SoundManager>("SoundManager", global);
@@ -146,7 +147,11 @@ public static class MenuLevel {
 		global::Build.prefabs["TransitionFade"] = TransitionFadePrefab;
 		global::Build.prefabs["UIFadeText"] = FadeText;
 		global::Build.prefabs["Effects/EasterEgg"] = EasterEgg;
-		global::Build.prefabs["Music/MenuIntroTune"] = () => global::Build.Add<AudioSource>("MenuIntroTune").gameObject;
+		global::Build.prefabs["Music/MenuIntroTune"] = () => {
+			AudioSource tune = global::Build.Add<AudioSource>("MenuIntroTune");
+			tune.clip = Resources.Load<AudioClip>("Music/MenuIntroTune");
+			return tune.gameObject;
+		};
 	}
 
 	static GameObject Scoreboard() {

@@ -516,7 +516,8 @@ public class GameLogic : MonoBehaviour {
 	/// spawns.
 	/// </summary>
 	public void SpawnPowerUp(bool _overrideLimit) {
-		PowerUpLogic.PowerUpBase powerUpBase = GetPowerUpLogic ().GetRandomPowerUp ();
+		// Drawn only when it may spawn: a timed one drawn and then refused would never go back to the pool.
+		PowerUpLogic.PowerUpBase powerUpBase = (gameTracker.TrackerGetCurrentPowerUps() <= 5 || _overrideLimit) ? GetPowerUpLogic ().GetRandomPowerUp () : null;
 
 		if (powerUpBase == null) {
 			return;

@@ -474,7 +474,7 @@ public class UIGameOver : MonoBehaviour {
 	/// </summary>
 	private float RoundFloatValue(float _value, int _digits){
 		double mult = System.Math.Pow(10.0, (double)_digits);
-		double result = System.Math.Truncate( mult * _value ) / mult;
+		double result = System.Math.Truncate( mult * (double)(decimal)_value ) / mult;
 		return (float)result;
 	}
 

@@ -8,6 +8,7 @@ namespace UnityEngine {
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
+		public bool playOnAwake = true;
 		float startTime = -1f;
 		bool playing;
 
@@ -18,6 +19,12 @@ namespace UnityEngine {
 
 		public bool isPlaying {
 			get { return playing && (loop || Time.time - startTime < ClipLength); }
+		}
+
+		void Awake() {
+			if (playOnAwake && clip != null) {
+				Play();
+			}
 		}
 
 		public void Play() {
