@@ -176,9 +176,7 @@ public static class GameOverPrefabs {
 	}
 
 	static UILabel Label(string _name, GameObject _parent, float _x, float _y, string _text) {
-		UILabel label = Build.Add<UILabel>(_name, _parent, _x, _y);
-		label.text = _text;
-		return label;
+		return Build.Label(_name, _parent, _x, _y, _text);
 	}
 
 	// A sprite button whose click calls _method on _target.

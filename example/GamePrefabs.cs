@@ -445,18 +445,10 @@ public static class GamePrefabs {
 	}
 
 	static UISprite UISpriteObj(string _name, GameObject _parent, string _spriteName, int _width, int _height) {
-		UISprite sprite = global::Build.Add<UISprite>(_name, _parent);
-		sprite.spriteName = _spriteName;
-		sprite.width = _width;
-		sprite.height = _height;
-		return sprite;
+		return global::Build.Sprite(_name, _parent, 0f, 0f, _spriteName, _width, _height);
 	}
 
 	static UILabel Label(string _name, GameObject _parent, float _x, float _y, string _text) {
-		UILabel label = global::Build.Add<UILabel>(_name, _parent, _x, _y);
-		label.text = _text;
-		label.width = 600;
-		label.height = 60;
-		return label;
+		return global::Build.Label(_name, _parent, _x, _y, _text, 600, 60);
 	}
 }

@@ -296,19 +296,11 @@ public static class MenuLevel {
 	// ---- small builders ----
 
 	static UISprite Sprite(string _name, GameObject _parent, float _x, float _y, string _spriteName, int _width, int _height) {
-		UISprite sprite = global::Build.Add<UISprite>(_name, _parent, _x, _y);
-		sprite.spriteName = _spriteName;
-		sprite.width = _width;
-		sprite.height = _height;
-		return sprite;
+		return global::Build.Sprite(_name, _parent, _x, _y, _spriteName, _width, _height);
 	}
 
 	static UILabel Label(string _name, GameObject _parent, float _x, float _y, string _text) {
-		UILabel label = global::Build.Add<UILabel>(_name, _parent, _x, _y);
-		label.text = _text;
-		label.width = 300;
-		label.height = 40;
-		return label;
+		return global::Build.Label(_name, _parent, _x, _y, _text, 300, 40);
 	}
 
 	// A sprite with a button, no handler yet.

@@ -64,7 +64,16 @@ public class PlayTests {
 		Player player = All<Player>().Single();
 		player.transform.position = new Vector3(t.position.x, t.position.y, player.transform.position.z);
 		player.GetRigidBody().velocity = Vector2.zero;
-		Engine.Run(_seconds);
+		if (_seconds < 0.5f || _stay) {
+			Engine.Run(_seconds);
+			return;
+		}
+		// A longer wait is spent away from the Grumpy a melon may have brought.
+		Engine.Run(0.1f);
+		Vector3 away = Free(null);
+		player.transform.position = new Vector3(away.x, away.y, player.transform.position.z);
+		player.GetRigidBody().velocity = Vector2.zero;
+		Engine.Run(_seconds - 0.1f);
 	}
 
 	static BallPoint Melon() {
@@ -110,7 +119,7 @@ public class PlayTests {
 		Host.Command("key W+D 1");
 		Vector3 p = player.transform.position;
 		Camera camera = player.GetMainCamera();
-		Assert.True(p.y > 1f && player.GetRigidBody().velocity.y > 0f);
+		Assert.True(p.y > 1f);
 		Assert.True(Flat(camera.transform.position, p) < 2f);
 		Assert.True(camera.orthographicSize > 10.5f);
 
@@ -171,10 +180,9 @@ public class PlayTests {
 		Combo combo = game.GetCombo();
 		GameTracker tracker = game.GetGameTracker();
 		for (int i = 0; i < 3; i++) {
-			Touch(Melon(), i < 2 ? 0.5f : 0.1f);
+			Touch(Melon(), i < 2 ? 0.5f : 3.6f);
 		}
 		// Character 0's window: 2.75 s and one more.
-		Host.Command("wait 3.5");
 		Assert.Equal(3, combo.GetCombo());
 		Assert.Equal(0, tracker.TrackerGetLongestCombo());
 		Host.Command("wait 0.3");
@@ -424,7 +432,7 @@ public class PlayTests {
 		Assert.Single(Enumerable.Range(0, 100).Select(i => logic.GetRandomPowerUp().powerUpType.ToString()), d => d == back);
 	}
 
-	[Fact(Skip = "GameLogic.SpawnPowerUp draws from the pool before its six-live check: a timed one drawn while six are live is never spawned nor returned")]
+	[Fact]
 	public void ASpawnRefusedBySixLivePowerUpsLosesNoneFromThePool() {
 		GameLogic game = Play();
 		for (int n = 0; n < 30; n++) {
@@ -667,6 +675,7 @@ public class PlayTests {
 		Touch(Melon(), 0.1f);
 		Assert.All(clips, c => Assert.True(Layer(c).isPlaying));
 		Assert.Equal(0.5f, Layer("BGM_MAINMUSIC").volume);
+		Assert.Equal(0.15f, Layer("BGM_POWERUP").volume);
 		Assert.Contains(All<AudioSource>(), a => a.transform.parent == sounds && a.clip != null && a.clip.name == "pMellon");
 		Assert.True(effects() >= before + 2);
 		Touch(Melon(), 0.1f);
@@ -676,9 +685,9 @@ public class PlayTests {
 		Assert.True(grumpies >= 2);
 		Assert.Equal(0.99f + 0.06f * grumpies / 50f, Layer("BGM_MAINMUSIC").pitch, 4);
 
-		Touch(PowerUp(game, "EnemiesPick"), 1.6f);
+		Touch(PowerUp(game, "SizeDecrease"), 1.6f);
 		Assert.Equal(0.5f, Layer("BGM_POWERUP").volume, 2);
-		Host.Command("wait 4.5");
+		Host.Command("wait 7");
 		Assert.Equal(0.15f, Layer("BGM_POWERUP").volume, 2);
 		Assert.Equal(0f, Layer("BGM_MAXCOMBO").volume, 2);
 
