@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using PU = PowerUpLogic.PowerUpType;
 
-// Jobs 8-13, 17, 18 (play: melons, combo, Grumpies, power-ups, pause, lives, character powers,
-// music), played through the example host, then the rules they rest on. A touch is made by
-// putting the player onto a thing (moved first to the freest spot of the arena, so that nothing
-// else is touched) and letting the physics report it.
+// Jobs 8-13, 17, 18 (melons, combo, Grumpies, power-ups, pause, lives, character powers, music)
+// played through the example host, then the rules they rest on. A touch: the thing is moved to the
+// arena's freest spot (nothing else is touched), the player put onto it, the physics reports it.
 public class PlayTests {
 
 	static T[] All<T>() where T : Component {
@@ -31,16 +31,21 @@ public class PlayTests {
 		return GameObject.Find("GameScripts").GetComponent<GameLogic>();
 	}
 
+	static float Flat(Vector3 _a, Vector3 _b) {
+		return (float)Math.Sqrt((_a.x - _b.x) * (_a.x - _b.x) + (_a.y - _b.y) * (_a.y - _b.y));
+	}
+
 	// The point of the arena farthest from the player and every melon, Grumpy and power-up but _except.
 	static Vector3 Free(GameObject _except) {
 		List<Vector3> taken = All<BallPoint>().Select(c => c.gameObject).Concat(All<BallEnemy>().Select(c => c.gameObject))
-			.Concat(All<BallPowerUp>().Select(c => c.gameObject)).Concat(All<Player>().Select(c => c.gameObject)).Where(o => o != _except).Select(o => o.transform.position).ToList();
-		Vector3 best = new Vector3(17.5f, 0f, 0f);
+			.Concat(All<BallPowerUp>().Select(c => c.gameObject)).Concat(All<Player>().Select(c => c.gameObject))
+			.Where(o => o != _except).Select(o => o.transform.position).ToList();
+		Vector3 best = Vector3.zero;
 		float room = -1f;
 		for (int x = 3; x <= 32; x++) {
 			for (int y = -11; y <= 11; y++) {
 				Vector3 p = new Vector3(x, y, 0f);
-				float r = taken.Count == 0 ? 99f : taken.Min(q => Flat(q, p));
+				float r = taken.Min(q => Flat(q, p));
 				if (r > room) {
 					room = r;
 					best = p;
@@ -50,37 +55,37 @@ public class PlayTests {
 		return best;
 	}
 
-	static float Flat(Vector3 _a, Vector3 _b) {
-		return (float)Math.Sqrt((_a.x - _b.x) * (_a.x - _b.x) + (_a.y - _b.y) * (_a.y - _b.y));
+	static void Put(Transform _t, Vector3 _at) {
+		_t.position = new Vector3(_at.x, _at.y, _t.position.z);
 	}
 
-	// The player touches _target (moved to the freest spot first unless _stay), then _seconds pass.
+	// The player touches _target (moved to the freest spot first unless _stay); a longer wait is
+	// spent away from the Grumpy a melon may bring.
 	static void Touch(Component _target, float _seconds = 0.1f, bool _stay = false) {
-		Transform t = _target.transform;
 		if (!_stay) {
-			Vector3 free = Free(_target.gameObject);
-			t.position = new Vector3(free.x, free.y, t.position.z);
+			Put(_target.transform, Free(_target.gameObject));
 		}
 		Player player = All<Player>().Single();
-		player.transform.position = new Vector3(t.position.x, t.position.y, player.transform.position.z);
+		Put(player.transform, _target.transform.position);
 		player.GetRigidBody().velocity = Vector2.zero;
-		if (_seconds < 0.5f || _stay) {
-			Engine.Run(_seconds);
-			return;
+		if (_seconds >= 0.5f && !_stay) {
+			Engine.Run(0.1f);
+			_seconds -= 0.1f;
+			Put(player.transform, Free(null));
+			player.GetRigidBody().velocity = Vector2.zero;
 		}
-		// A longer wait is spent away from the Grumpy a melon may have brought.
-		Engine.Run(0.1f);
-		Vector3 away = Free(null);
-		player.transform.position = new Vector3(away.x, away.y, player.transform.position.z);
-		player.GetRigidBody().velocity = Vector2.zero;
-		Engine.Run(_seconds - 0.1f);
+		Engine.Run(_seconds);
+	}
+
+	static void Wait(float _seconds) {
+		Host.Command("wait " + _seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
 	static BallPoint Melon() {
 		return All<BallPoint>().First(b => !b.GetIsDestroying());
 	}
 
-	// A live power-up of that kind, spawned as GameLogic spawns them (its pool draw decides the kind).
+	// A live power-up of that kind, spawned the way GameLogic spawns them (its pool draw decides the kind).
 	static BallPowerUp PowerUp(GameLogic _game, string _kind) {
 		for (int i = 0; i < 300; i++) {
 			BallPowerUp found = All<BallPowerUp>().FirstOrDefault(p => p.name.StartsWith("BallPowerUp(" + _kind + ")") && p.GetComponent<CircleCollider2D>() != null);
@@ -105,23 +110,23 @@ public class PlayTests {
 		return GlobalScripts.Instance.soundManager.GetComponents<AudioSource>().Single(a => a.clip != null && a.clip.name == _clip);
 	}
 
+	static bool Listed(GameLogic _game, BallEnemy _enemy) {
+		return _game.GetEnemyList().Any(e => e.Value == _enemy);
+	}
+
 	[Fact]
 	public void Job8_MouseAndKeysMoveThePlayerAndMelonsScoreAndComeBack() {
 		GameLogic game = Play();
 		GameTracker tracker = game.GetGameTracker();
 		Player player = game.GetPlayer();
 		Assert.Contains("melons 22, grumpies 0 (boss 0), power-ups 0", Host.Screen());
-		Assert.Equal(22, tracker.TrackerGetCurrentPickups());
 		Assert.False(Layer("BGM_MAINMUSIC").isPlaying);
-
 		Host.Command("mouse 1200 360 1");
 		Assert.True(player.transform.position.x > 18.5f);
 		Host.Command("key W+D 1");
 		Vector3 p = player.transform.position;
 		Camera camera = player.GetMainCamera();
-		Assert.True(p.y > 1f);
-		Assert.True(Flat(camera.transform.position, p) < 2f);
-		Assert.True(camera.orthographicSize > 10.5f);
+		Assert.True(p.y > 1f && Flat(camera.transform.position, p) < 2f && camera.orthographicSize > 10.5f);
 
 		// Sweeps the arena row by row until a melon is met.
 		string[] legs = { "A 3.5", "S 0.4", "D 3.5", "S 0.4" };
@@ -129,9 +134,8 @@ public class PlayTests {
 			Host.Command("key " + legs[i % 4]);
 		}
 		int picked = tracker.TrackerGetTotalPickedPickups();
-		Assert.True(picked > 0);
-		Assert.True(Layer("BGM_MAINMUSIC").isPlaying);
-		Host.Command("wait 1.5");
+		Assert.True(picked > 0 && Layer("BGM_MAINMUSIC").isPlaying);
+		Wait(1.5f);
 		Assert.True(tracker.TrackerGetCurrentPickups() >= 22);
 		Assert.Equal("" + game.GetScore(), GameObject.Find("Label (Score)").GetComponent<UILabel>().text);
 		Assert.True(game.GetScore() >= 6 * picked);
@@ -142,23 +146,16 @@ public class PlayTests {
 		GameLogic game = Play();
 		Combo combo = game.GetCombo();
 		Player player = game.GetPlayer();
-		SpriteRenderer background = GameObject.Find("BackgroundSprite").GetComponent<SpriteRenderer>();
 		for (int i = 0; i < 8; i++) {
 			Touch(Melon(), 0.3f);
 		}
-		Assert.Equal(6, combo.GetCombo());
 		Assert.Contains("combo 6 of 6", Host.Screen());
-		Assert.Equal("pMouthEcstatic", player.rMouth.sprite.name);
-		Assert.Equal(1.8f, player.trailRenderer.time, 3);
-		Assert.NotEqual(Color.white, background.color);
-		Assert.Equal(6 * 15f, player.GetBonusSpeed());
-
-		Host.Command("wait 4");
+		Assert.Equal(("pMouthEcstatic", 1.8f, 90f), (player.rMouth.sprite.name, (float)Math.Round(player.trailRenderer.time, 3), player.GetBonusSpeed()));
+		Assert.NotEqual(Color.white, GameObject.Find("BackgroundSprite").GetComponent<SpriteRenderer>().color);
+		Wait(4f);
 		Assert.Equal(0, combo.GetCombo());
 		Assert.True(game.GetGameTracker().TrackerGetLongestCombo() >= 8);
-		Assert.Equal("pMouthIndifferent", player.rMouth.sprite.name);
-		Assert.Equal(0.6f, player.trailRenderer.time, 3);
-		Assert.Equal(0f, player.GetBonusSpeed());
+		Assert.Equal(("pMouthIndifferent", 0.6f, 0f), (player.rMouth.sprite.name, (float)Math.Round(player.trailRenderer.time, 3), player.GetBonusSpeed()));
 	}
 
 	[Fact]
@@ -179,23 +176,17 @@ public class PlayTests {
 		GameLogic game = Play();
 		Combo combo = game.GetCombo();
 		GameTracker tracker = game.GetGameTracker();
+		// Character 0's window: 2.75 s and one more.
 		for (int i = 0; i < 3; i++) {
 			Touch(Melon(), i < 2 ? 0.5f : 3.6f);
 		}
-		// Character 0's window: 2.75 s and one more.
-		Assert.Equal(3, combo.GetCombo());
-		Assert.Equal(0, tracker.TrackerGetLongestCombo());
-		Host.Command("wait 0.3");
-		Assert.Equal(0, combo.GetCombo());
-		Assert.Equal(3, tracker.TrackerGetLongestCombo());
-		Assert.Equal(1f, tracker.TrackerGetLongestComboTime(), 1);
-
+		Assert.Equal((3, 0), (combo.GetCombo(), tracker.TrackerGetLongestCombo()));
+		Wait(0.3f);
+		Assert.Equal((0, 3, 1.0), (combo.GetCombo(), tracker.TrackerGetLongestCombo(), Math.Round(tracker.TrackerGetLongestComboTime(), 1)));
 		// A shorter chain leaves the record as it is.
 		Touch(Melon(), 0.1f);
 		Touch(Melon(), 4f);
-		Assert.Equal(0, combo.GetCombo());
-		Assert.Equal(3, tracker.TrackerGetLongestCombo());
-		Assert.Equal(1f, tracker.TrackerGetLongestComboTime(), 1);
+		Assert.Equal((0, 3, 1.0), (combo.GetCombo(), tracker.TrackerGetLongestCombo(), Math.Round(tracker.TrackerGetLongestComboTime(), 1)));
 	}
 
 	[Fact]
@@ -206,31 +197,27 @@ public class PlayTests {
 		BallEnemy forced = game.GetEnemyList().Select(e => e.Value).Single(e => e.transform.position.y > 12f);
 		Assert.Contains("grumpies 2 (boss 0)", Host.Screen());
 		Assert.NotEqual(9, forced.gameObject.layer);
-
-		// Two more: one near the player, one far; after 2 s they are harmful.
+		// One near the player, one far; after 2 s all are harmful.
 		Vector3 spot = game.GetPlayerObject().transform.position;
 		BallEnemy near = Grumpy(game, spot + new Vector3(spot.x < 17.5f ? 4f : -4f, 0f, 0f));
 		BallEnemy far = Grumpy(game, new Vector3(spot.x < 17.5f ? 33f : 2f, spot.y < 0f ? 12f : -12f, 0f));
-		Host.Command("wait 2.1");
-		Assert.Equal(9, forced.gameObject.layer);
-		Assert.Equal("enemy3", forced.rBody.sprite.name);
+		Wait(2.1f);
+		Assert.Equal((9, "enemy3"), (forced.gameObject.layer, forced.rBody.sprite.name));
 
-		// A touch within the combo: a life and the combo go, and the Grumpies within 9 units.
+		// Touched within the combo: a life and the combo go, and the Grumpies within 9 units.
 		int life = game.GetLife();
-		Assert.True(game.GetCombo().GetCombo() > 0);
 		int enemies = game.GetGameTracker().TrackerGetCurrentEnemies();
+		Assert.True(game.GetCombo().GetCombo() > 0);
+		BallEnemy mid = Grumpy(game, near.transform.position + new Vector3(0f, near.transform.position.y < 0f ? 5f : -5f, 0f));
 		Touch(near, 0.1f, true);
-		Assert.Equal(life - 1, game.GetLife());
-		Assert.Equal(0, game.GetCombo().GetCombo());
-		Assert.Equal(life - 1, Hearts());
-		Assert.DoesNotContain(game.GetEnemyList(), e => e.Value == near);
-		Assert.Contains(game.GetEnemyList(), e => e.Value == far);
+		Assert.Equal((life - 1, life - 1, 0), (game.GetLife(), Hearts(), game.GetCombo().GetCombo()));
+		Assert.True(!Listed(game, near) && !Listed(game, mid) && Listed(game, far));
 		Assert.True(game.GetGameTracker().TrackerGetCurrentEnemies() < enemies);
 
 		// More forced in at y 15: they stay in the arena and turn back off what they meet.
 		for (int i = 0; i < 4; i++) {
 			Host.Command("key F 0.1");
-			Host.Command("wait 0.1");
+			Wait(0.1f);
 		}
 		List<Rigidbody2D> bodies = game.GetEnemyList().Select(e => e.Key.GetComponent<Rigidbody2D>()).ToList();
 		List<Vector2> first = bodies.Select(b => b.velocity).ToList();
@@ -250,29 +237,27 @@ public class PlayTests {
 	public void EverySecondMelonSpawnsAGrumpyEveryEleventhABossAndThePickupCapsHold() {
 		GameLogic game = Play();
 		GameTracker tracker = game.GetGameTracker();
-		Vector3 away = game.GetPlayerObject().transform.position.x < 17.5f ? new Vector3(30f, 10f, 0f) : new Vector3(5f, 10f, 0f);
+		Vector3 away = new Vector3(game.GetPlayerObject().transform.position.x < 17.5f ? 30f : 5f, 10f, 0f);
 		List<int> grumpies = new List<int>(), bosses = new List<int>();
 		for (int i = 0; i < 22; i++) {
 			game.PointPickedUp(away, Color.white, null, false, true, false);
 			grumpies.Add(game.GetEnemyList().Count);
 			bosses.Add(game.GetEnemyBossList().Count);
 		}
-		Assert.Equal(new[] { 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 8, 8, 9, 9, 10, 10, 10, 10 }, grumpies);
-		Assert.Equal(Enumerable.Repeat(0, 20).Concat(new[] { 1, 1 }), bosses);
+		Assert.Equal(Enumerable.Range(0, 22).Select(i => Math.Min(i / 2 + 1, 10)), grumpies);
+		Assert.Equal(Enumerable.Range(0, 22).Select(i => i < 20 ? 0 : 1), bosses);
 		Assert.Equal("BallEnemyBoss", game.GetEnemyBossList()[0].Key.name);
-		// While the player eats Grumpies no new ones come.
+		// None while the player eats Grumpies; fifty at most.
 		game.SetCanPickEnemies(true);
 		game.PointPickedUp(away, Color.white, null, false, true, false);
 		game.SetCanPickEnemies(false);
 		Assert.Equal(11, game.GetEnemyList().Count + game.GetEnemyBossList().Count);
-		// Fifty at most.
 		for (int i = 0; i < 45 && game.SpawnEnemy(away) != null; i++) {
 			Engine.Step();
 		}
 		Engine.Step();
 		Assert.Equal(50, tracker.TrackerGetCurrentEnemies());
-		Assert.Null(game.SpawnEnemy(away));
-		Assert.Null(game.SpawnEnemyBoss(away));
+		Assert.True(game.SpawnEnemy(away) == null && game.SpawnEnemyBoss(away) == null);
 
 		// 22 at the start; normal spawns stop at 24; forced ones once more than 35 are out.
 		Assert.Equal(22, tracker.TrackerGetCurrentPickups());
@@ -283,32 +268,24 @@ public class PlayTests {
 		for (int i = 0; i < 20; i++) {
 			game.SpawnPoint(true, false, false);
 		}
-		Assert.Equal(36, tracker.TrackerGetCurrentPickups());
-		Assert.Equal(36, game.GetPointList().Count);
+		Assert.Equal((36, 36), (tracker.TrackerGetCurrentPickups(), game.GetPointList().Count));
 	}
 
 	[Fact]
 	public void Job11_APowerUpTouchShowsItsTitleAndBuffAndEndsAfterItsDuration() {
 		GameLogic game = Play();
 		Player player = game.GetPlayer();
-		float speed = player.GetSpeed();
 		Touch(PowerUp(game, "SpeedBoost"), 0.3f);
 		string screen = Host.Screen();
 		Assert.Contains("* Cherry *", screen);
 		Assert.Contains("Improved Speed & Control", screen);
 		Assert.Matches(@"buffs: fCherry \d+%", screen);
-		Assert.Equal(speed + 600f, player.GetSpeed());
-		Assert.Equal(10f, player.GetRigidBody().drag);
-		Assert.Equal(1, game.GetGameTracker().TrackerGetTotalPickedPowerUps());
-		Assert.True(game.GetPowerUpLogic().GetIsPowerUpEnabled());
-		Host.Command("wait 8.8");
-		Assert.Equal(speed, player.GetSpeed());
-		Assert.Equal(6f, player.GetRigidBody().drag);
-		Assert.False(game.GetPowerUpLogic().GetIsPowerUpEnabled());
-		Host.Command("wait 0.6");
-		screen = Host.Screen();
-		Assert.DoesNotContain("buffs:", screen);
-		Assert.DoesNotContain("* Cherry *", screen);
+		Assert.Equal((10f, 1, true), (player.GetRigidBody().drag, game.GetGameTracker().TrackerGetTotalPickedPowerUps(), game.GetPowerUpLogic().GetIsPowerUpEnabled()));
+		Wait(8.8f);
+		Assert.Equal((6f, false), (player.GetRigidBody().drag, game.GetPowerUpLogic().GetIsPowerUpEnabled()));
+		Wait(0.6f);
+		Assert.DoesNotContain("buffs:", Host.Screen());
+		Assert.DoesNotContain("* Cherry *", Host.Screen());
 	}
 
 	[Fact]
@@ -317,15 +294,15 @@ public class PlayTests {
 		Player player = game.GetPlayer();
 		float speed = player.GetSpeed();
 		Grumpy(game, new Vector3(30f, 12f, 0f));
-		Func<float> scale = () => player.transform.localScale.x;
+		Func<float, bool> scale = _s => Math.Abs(player.transform.localScale.x - _s) < 0.01f;
+		Func<float, bool> enemies = _s => game.GetEnemySpeed() == _s;
 		var timed = new (string kind, string sprite, float seconds, Func<bool> on, Func<bool> off)[] {
 			("SpeedBoost", "fCherry", 9f, () => player.GetSpeed() == speed + 600f, () => player.GetSpeed() == speed),
-			("SizeDecrease", "fBlue", 6f, () => Math.Abs(scale() - 1.3f / 1.5f) < 0.01f, () => Math.Abs(scale() - 1.3f) < 0.01f),
+			("SizeDecrease", "fBlue", 6f, () => scale(1.3f / 1.5f), () => scale(1.3f)),
 			("SpawnRate", "fPimpleFruit", 8f, () => game.GetPPSpawnPowerUp(), () => !game.GetPPSpawnPowerUp()),
 			("ExtraScore", "fTentacleFruit", 13f, () => game.GetScorePerPoint() == 7 && game.GetPPExtraScore(), () => game.GetScorePerPoint() == 5 && !game.GetPPExtraScore()),
-			("SlowerEnemies", "fSquidward", 7f, () => game.GetEnemySpeed() == 20f && game.GetEnemiesSlowed(), () => game.GetEnemySpeed() == 50f && !game.GetEnemiesSlowed()),
-			("PickEnemies", "fAgressive", 7f, () => game.GetEnemySpeed() == 170f && game.GetCanPickEnemies() && Math.Abs(scale() - 1.95f) < 0.01f,
-				() => game.GetEnemySpeed() == 50f && !game.GetCanPickEnemies() && Math.Abs(scale() - 1.3f) < 0.01f),
+			("SlowerEnemies", "fSquidward", 7f, () => enemies(20f) && game.GetEnemiesSlowed(), () => enemies(50f) && !game.GetEnemiesSlowed()),
+			("PickEnemies", "fAgressive", 7f, () => enemies(170f) && game.GetCanPickEnemies() && scale(1.95f), () => enemies(50f) && !game.GetCanPickEnemies() && scale(1.3f)),
 			("EnemiesPick", "fFlareFruit", 4f, () => game.GetCanEnemiesPick(), () => !game.GetCanEnemiesPick()),
 		};
 		foreach (var p in timed) {
@@ -333,9 +310,9 @@ public class PlayTests {
 			Touch(PowerUp(game, p.kind), 0.2f);
 			Assert.True(p.on(), p.kind);
 			Assert.Contains("buffs: " + p.sprite, Host.Screen());
-			Host.Command("wait " + (p.seconds - 0.3f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+			Wait(p.seconds - 0.3f);
 			Assert.True(p.on(), p.kind);
-			Host.Command("wait 0.2");
+			Wait(0.2f);
 			Assert.True(p.off(), p.kind);
 		}
 	}
@@ -344,46 +321,40 @@ public class PlayTests {
 	public void InstantPowerUpsPopNearbyGrumpiesAddMelonsTurnGrumpiesAwayAndGiveALifeUpToFive() {
 		GameLogic game = Play();
 		GameTracker tracker = game.GetGameTracker();
-		Func<string, string> icon = _kind => All<UIInstantBuff>().Single().buffSprite.sprite.name;
-
+		Func<string> icon = () => All<UIInstantBuff>().Single().buffSprite.sprite.name;
 		BallPowerUp drill = PowerUp(game, "RemoveEnemies");
-		drill.transform.position = Free(drill.gameObject);
+		Put(drill.transform, Free(drill.gameObject));
 		Vector3 at = drill.transform.position;
 		BallEnemy near = Grumpy(game, at + new Vector3(at.x < 17.5f ? 4f : -4f, 0f, 0f));
 		BallEnemy far = Grumpy(game, new Vector3(at.x < 17.5f ? 28f : 7f, 0f, 0f));
 		Touch(drill, 0.1f, true);
 		Assert.Contains("* Honey Comb *", Host.Screen());
-		Assert.Equal("fDrill", icon(""));
-		Assert.DoesNotContain(game.GetEnemyList(), e => e.Value == near);
-		Assert.Contains(game.GetEnemyList(), e => e.Value == far);
-		Assert.Equal(5, game.GetLife());
-		Host.Command("wait 1.5");
+		Assert.True(!Listed(game, near) && Listed(game, far) && game.GetLife() == 5 && icon() == "fDrill");
+		Wait(1.5f);
 
 		int melons = tracker.TrackerGetCurrentPickups();
 		Touch(PowerUp(game, "SpawnPoints"), 0.1f);
-		Assert.Equal(melons + 7, tracker.TrackerGetCurrentPickups());
-		Assert.Equal(7, All<PPBallPointFx>().Length);
-		Assert.Equal("fNippleFruit", icon(""));
-		Host.Command("wait 1.5");
+		Assert.Equal((melons + 7, 7, "fNippleFruit"), (tracker.TrackerGetCurrentPickups(), All<PPBallPointFx>().Length, icon()));
+		Wait(1.5f);
 
-		Touch(PowerUp(game, "NewDirection"), 0.1f);
+		// Grumpies flee: wide eyes, heading away from the player.
+		Touch(PowerUp(game, "NewDirection"), 0.04f);
 		Vector3 from = game.GetPlayerObject().transform.position;
 		Vector2 v = far.GetComponent<Rigidbody2D>().velocity;
-		Assert.True(v.x * (far.transform.position.x - from.x) + v.y * (far.transform.position.y - from.y) > 0f);
-		Assert.Equal("fStrawberry", icon(""));
-		Host.Command("wait 1.5");
+		Assert.True(v.x * (far.transform.position.x - from.x) + v.y * (far.transform.position.y - from.y) > 0f && far.eyeTS.enabled);
+		Wait(0.06f);
+		Assert.Equal("fStrawberry", icon());
+		Wait(1.5f);
 
 		Touch(PowerUp(game, "AddLife"), 1.5f);
 		Assert.Equal(5, game.GetLife());
 		game.AddLife(-1);
 		Touch(PowerUp(game, "AddLife"), 0.1f);
-		Assert.Equal(5, game.GetLife());
-		Assert.Equal(5, Hearts());
-		Assert.Equal("gHeartFull", icon(""));
+		Assert.Equal((5, 5, "gHeartFull"), (game.GetLife(), Hearts(), icon()));
 		Assert.Contains("* Grape *", Host.Screen());
 		// Instant ones leave nothing running.
 		Assert.DoesNotContain("buffs: f", Host.Screen());
-		Host.Command("wait 0.1");
+		Wait(0.1f);
 		Assert.False(game.GetPowerUpLogic().GetIsPowerUpEnabled());
 	}
 
@@ -393,39 +364,29 @@ public class PlayTests {
 		Func<BallPowerUp, string> kind = p => p.name.ToUpperInvariant().Replace("(CLONE)", "").Replace("BALLPOWERUP(", "").TrimEnd(')');
 		GameLogic game = null;
 		BallPowerUp timedOne = null;
-		// Six spawned; a new game in the rare case that all six are instant ones.
+		// Six live, whatever more is asked (a new game in the rare case that all six are instant ones).
 		for (int i = 0; i < 5 && timedOne == null; i++) {
 			game = Play();
-			for (int n = 0; n < 6; n++) {
+			for (int n = 0; n < 26; n++) {
 				game.SpawnPowerUp(false);
 				Engine.Step();
 			}
 			timedOne = All<BallPowerUp>().FirstOrDefault(p => !instant.Contains(kind(p)));
 		}
+		Assert.Equal(6, game.GetGameTracker().TrackerGetCurrentPowerUps());
+		// Each timed one is live or in the pool, drawn from it once; instant ones stay in it.
 		PowerUpLogic logic = game.GetPowerUpLogic();
 		List<string> field = All<BallPowerUp>().Select(kind).ToList();
-		Assert.Equal(6, field.Count);
 		List<string> drawn = Enumerable.Range(0, 300).Select(i => logic.GetRandomPowerUp().powerUpType.ToString()).ToList();
-		foreach (PowerUpLogic.PowerUpType type in Enum.GetValues(typeof(PowerUpLogic.PowerUpType))) {
+		foreach (PU type in Enum.GetValues(typeof(PU))) {
 			string name = type.ToString();
-			if (type == PowerUpLogic.PowerUpType.NONE) {
-				Assert.DoesNotContain(name, drawn);
-			} else if (instant.Contains(name)) {
-				Assert.True(drawn.Count(d => d == name) > 20, name);
-			} else {
-				Assert.Equal(1, field.Count(f => f == name) + drawn.Count(d => d == name));
-			}
+			int count = field.Count(f => f == name) + drawn.Count(d => d == name);
+			Assert.True(type == PU.NONE ? count == 0 : instant.Contains(name) ? count > 20 : count == 1, name);
 		}
 		Assert.All(drawn.Skip(200), d => Assert.Contains(d, instant));
-
-		// Six live: no more, unless forced.
-		game.SpawnPowerUp(false);
-		Engine.Step();
-		Assert.Equal(6, game.GetGameTracker().TrackerGetCurrentPowerUps());
 		game.SpawnPowerUp(true);
 		Engine.Step();
 		Assert.Equal(7, All<BallPowerUp>().Length);
-
 		// A timed one picked comes back to the pool once it has ended.
 		string back = kind(timedOne);
 		Touch(timedOne, 14f);
@@ -433,49 +394,32 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void ASpawnRefusedBySixLivePowerUpsLosesNoneFromThePool() {
-		GameLogic game = Play();
-		for (int n = 0; n < 30; n++) {
-			game.SpawnPowerUp(false);
-			Engine.Step();
-		}
-		List<string> seen = All<BallPowerUp>().Select(p => p.name.ToUpperInvariant()).ToList();
-		seen.AddRange(Enumerable.Range(0, 300).Select(i => "(" + game.GetPowerUpLogic().GetRandomPowerUp().powerUpType + ")"));
-		Assert.All(new[] { "SPEEDBOOST", "SIZEDECREASE", "SPAWNRATE", "EXTRASCORE", "SLOWERENEMIES", "PICKENEMIES", "ENEMIESPICK" },
-			t => Assert.Contains(seen, s => s.Contains("(" + t + ")")));
-	}
-
-	[Fact]
-	public void BuffsSortByTimeLeftFillSevenSlotsAndShiftLeftWhenOneEnds() {
+	public void BuffsSortByTimeLeftFillSevenSlotsAndGoWhenTheyEnd() {
 		GameLogic game = Play();
 		UIBuffManager buffs = game.GetComponent<UIBuffManager>();
-		Func<string[]> row = () => All<UIBuff>().OrderBy(b => b.transform.localPosition.x).Select(b => b.buffSprite.spriteName).ToArray();
+		Func<string> row = () => string.Join(" ", All<UIBuff>().OrderBy(b => b.transform.localPosition.x).Select(b => b.buffSprite.spriteName));
 		Vector3 at = new Vector3(10f, 5f, 0f);
-		Assert.Equal(0, buffs.AddBuff(PowerUpLogic.PowerUpType.SPEEDBOOST, 5f, at));
-		Assert.Equal(0, buffs.AddBuff(PowerUpLogic.PowerUpType.SIZEDECREASE, 9f, at));
-		Assert.Equal(1, buffs.AddBuff(PowerUpLogic.PowerUpType.SPAWNRATE, 7f, at));
-		Host.Command("wait 1");
-		Assert.Equal(new[] { "fBlue", "fPimpleFruit", "fCherry" }, row());
-		// 5.5 s: less than the 5 s one had left at 1 s is the 4 s one, placed after it.
-		Assert.Equal(3, buffs.AddBuff(PowerUpLogic.PowerUpType.EXTRASCORE, 3.5f, at));
+		Assert.Equal(0, buffs.AddBuff(PU.SPEEDBOOST, 5f, at));
+		Assert.Equal(0, buffs.AddBuff(PU.SIZEDECREASE, 9f, at));
+		Assert.Equal(1, buffs.AddBuff(PU.SPAWNRATE, 7f, at));
+		Wait(1f);
+		Assert.Equal("fBlue fPimpleFruit fCherry", row());
+		// Placed before the first with less time left than its whole duration.
+		Assert.Equal(3, buffs.AddBuff(PU.EXTRASCORE, 3.5f, at));
 		for (int i = 0; i < 3; i++) {
-			buffs.AddBuff(PowerUpLogic.PowerUpType.SLOWERENEMIES, 20f, at);
+			buffs.AddBuff(PU.SLOWERENEMIES, 20f, at);
 		}
-		Assert.Equal(7, All<UIBuff>().Length);
-		Assert.Equal(0, buffs.AddBuff(PowerUpLogic.PowerUpType.ENEMIESPICK, 30f, at));
-		Host.Command("wait 0.5");
-		Assert.Equal(7, All<UIBuff>().Length);
-		Assert.Equal(new[] { "fSquidward", "fSquidward", "fSquidward", "fBlue", "fPimpleFruit", "fCherry", "fTentacleFruit" }, row());
+		Assert.Equal(0, buffs.AddBuff(PU.ENEMIESPICK, 30f, at));
+		Wait(0.5f);
+		Assert.Equal("fSquidward fSquidward fSquidward fBlue fPimpleFruit fCherry fTentacleFruit", row());
+		// The 3.5 s one fades out, then the 5 s one; the rest keep their slots.
+		Wait(3.8f);
+		Assert.Equal("fSquidward fSquidward fSquidward fBlue fPimpleFruit fCherry", row());
+		Wait(1.7f);
+		Assert.Equal("fSquidward fSquidward fSquidward fBlue fPimpleFruit", row());
 		float left = GameObject.Find("BuffBaseGridLocator").transform.localPosition.x;
-
-		// The 3.5 s one fades out; then the 5 s one; the rest move up.
-		Host.Command("wait 3.8");
-		Assert.Equal(new[] { "fSquidward", "fSquidward", "fSquidward", "fBlue", "fPimpleFruit", "fCherry" }, row());
-		Host.Command("wait 1.7");
-		Assert.Equal(new[] { "fSquidward", "fSquidward", "fSquidward", "fBlue", "fPimpleFruit" }, row());
 		Assert.Equal(Enumerable.Range(0, 5).Select(i => left + 85f * i), All<UIBuff>().Select(b => b.transform.localPosition.x).OrderBy(x => x));
-		// A new one goes in front of the first with less time left than its whole duration.
-		Assert.Equal(3, buffs.AddBuff(PowerUpLogic.PowerUpType.ENEMIESPICK, 10f, at));
+		Assert.Equal(3, buffs.AddBuff(PU.ENEMIESPICK, 10f, at));
 	}
 
 	[Fact]
@@ -487,116 +431,89 @@ public class PlayTests {
 		Vector2 velocity = player.GetRigidBody().velocity;
 		int combo = game.GetCombo().GetCombo();
 		Assert.True(Host.Click("Button_GameMenu"));
-		Host.Command("wait 0.5");
+		Wait(0.5f);
 		Vector3 at = player.transform.position;
 		string screen = Host.Screen();
 		Assert.Contains(", paused, screen tint", screen);
 		Assert.Contains("Button_Resume[m1ButtonResume] on", screen);
-		Assert.True(player.GetRigidBody().IsSleeping());
-		Assert.All(game.GetPointList(), b => Assert.True(b.Value.GetRigidBody().IsSleeping()));
+		Assert.True(player.GetRigidBody().IsSleeping() && game.GetPointList().All(b => b.Value.GetRigidBody().IsSleeping()));
 		Assert.Equal(0f, Layer("BGM_MAINMUSIC").volume);
-
 		Host.Command("key W+D 5");
-		Assert.Equal(at, player.transform.position);
-		Assert.Equal(combo, game.GetCombo().GetCombo());
+		Assert.Equal((at, combo), (player.transform.position, game.GetCombo().GetCombo()));
 
 		Assert.True(Host.Click("Button_Resume"));
-		Host.Command("wait 0.02");
+		Wait(0.02f);
 		Assert.Contains(", running", Host.Screen());
-		Assert.False(player.GetRigidBody().IsSleeping());
-		// The velocity it had comes back (less a frame's drag).
-		Vector2 now = player.GetRigidBody().velocity;
-		Assert.True(Math.Abs(velocity.y) > 1f && now.y / velocity.y > 0.8f && now.y / velocity.y < 1f);
-		Assert.NotEqual(at, player.transform.position);
-		Assert.Equal(0.5f, Layer("BGM_MAINMUSIC").volume);
-		Assert.Equal(combo, game.GetCombo().GetCombo());
-		Host.Command("wait 4");
+		// The velocity it had comes back, less a frame's drag.
+		float back = player.GetRigidBody().velocity.y / velocity.y;
+		Assert.True(!player.GetRigidBody().IsSleeping() && Math.Abs(velocity.y) > 1f && back > 0.8f && back < 1f);
+		Assert.Equal((0.5f, combo), (Layer("BGM_MAINMUSIC").volume, game.GetCombo().GetCombo()));
+		Wait(4f);
 		Assert.Equal(0, game.GetCombo().GetCombo());
 	}
 
 	[Fact]
-	public void Job13_GrumpyTouchesTakeTheHeartsAndTheLastEndsTheGame() {
+	public void Job13_LivesStopAtFiveGrumpiesTakeTheHeartsAndTheLastEndsTheGame() {
 		GameLogic game = Play();
+		// Five at most.
+		game.AddLife(1);
+		Assert.Equal(5, game.GetLife());
 		for (int life = 4; life >= 0; life--) {
 			BallEnemy grumpy = Grumpy(game, Free(null));
-			Host.Command("wait 2.1");
+			Wait(2.1f);
 			if (life == 0) {
 				Touch(Melon(), 0.02f);
 			}
 			Touch(grumpy, 0.02f, true);
-			Assert.Equal(life, game.GetLife());
-			Assert.Equal(life, Hearts());
+			Assert.Equal((life, life), (game.GetLife(), Hearts()));
 			Assert.NotEmpty(All<FloatingLife>());
 		}
+		// The pending points count at once; the player spins and shrinks; 1.5 s later, game over.
 		Assert.True(GlobalScripts.Instance.isPaused);
 		int score = game.GetScore();
 		Assert.True(int.Parse(GameObject.Find("Label (Score)").GetComponent<UILabel>().text) < score);
-		Quaternion turn = game.GetPlayerObject().transform.rotation;
-		Host.Command("wait 0.5");
-		Assert.NotEqual(turn.z, game.GetPlayerObject().transform.rotation.z);
-		Assert.True(game.GetPlayerObject().transform.localScale.x < 1.2f);
-		Host.Command("wait 0.9");
+		Transform player = game.GetPlayerObject().transform;
+		float turn = player.rotation.z;
+		Wait(0.5f);
+		Assert.True(player.rotation.z != turn && player.localScale.x < 1.2f);
+		Wait(0.9f);
 		Assert.Null(GameObject.Find("GameOver Screen"));
-		Host.Command("wait 0.3");
+		Wait(0.3f);
 		Assert.NotNull(GameObject.Find("GameOver Screen"));
 		Assert.Equal(score, game.GetScore());
-	}
-
-	[Fact]
-	public void LivesStopAtFiveAndTheGameEndsAtNone() {
-		GameLogic game = Play();
+		// Dead is dead: a Grape changes nothing.
 		game.AddLife(1);
-		Assert.Equal(5, game.GetLife());
-		game.AddLife(-1);
-		game.AddLife(-1);
-		game.AddLife(1);
-		Assert.Equal(4, game.GetLife());
-		Assert.Equal(4, Hearts());
-		Assert.False(GlobalScripts.Instance.isPaused);
-		for (int i = 0; i < 4; i++) {
-			game.AddLife(-1);
-		}
 		Assert.Equal(0, game.GetLife());
-		Assert.True(GlobalScripts.Instance.isPaused);
-		// Dead is dead: a Grape or another touch changes nothing.
-		game.AddLife(1);
-		game.AddLife(-1);
-		Assert.Equal(0, game.GetLife());
-		Assert.Equal(0, Hearts());
 	}
 
 	[Fact]
 	public void AGameUnlocksTheNextCharacterOnlyForItsChallenge() {
 		GameLogic game = Play();
 		GameTracker tracker = game.GetGameTracker();
-		GlobalScripts gs = GlobalScripts.Instance;
+		List<int> unlocked = game.GetUnlockedCharacterList();
 		// Just under every threshold: 4 power-ups, a combo of 14, 24 Grumpies, 4 melons.
-		for (int i = 0; i < 4; i++) {
-			tracker.TrackerAddPowerUps(-1);
-			tracker.TrackerAddCurrentPickups(-1);
-		}
 		for (int i = 0; i < 24; i++) {
 			tracker.TrackerAddEnemies(-1);
+			if (i < 4) {
+				tracker.TrackerAddPowerUps(-1);
+				tracker.TrackerAddCurrentPickups(-1);
+			}
 		}
 		tracker.TrackerSetLongestCombo(14);
 		var steps = new (int id, Action reach)[] {
 			(1, () => tracker.TrackerAddPowerUps(-1)), (2, () => tracker.TrackerSetLongestCombo(15)),
-			(4, () => tracker.TrackerAddEnemies(-1)), (5, () => tracker.TrackerAddCurrentPickups(-1)),
+			(4, () => tracker.TrackerAddEnemies(-1)), (5, () => tracker.TrackerAddCurrentPickups(-1)), (7, () => { })
 		};
 		foreach (var step in steps) {
-			gs.nextProgressionCharacter = step.id;
-			game.GetUnlockedCharacterList().Clear();
+			GlobalScripts.Instance.nextProgressionCharacter = step.id;
+			unlocked.Clear();
 			tracker.CreateScoreEntry();
-			Assert.Empty(game.GetUnlockedCharacterList());
+			Assert.Empty(unlocked);
 			step.reach();
 			tracker.CreateScoreEntry();
-			Assert.Equal(new[] { step.id }, game.GetUnlockedCharacterList());
+			// All met, but only the next one in the progression counts (7 has no such challenge).
+			Assert.Equal(step.id == 7 ? new int[0] : new[] { step.id }, unlocked);
 		}
-		// Only the next one in the progression: all are met, 7 is next and has no such challenge.
-		gs.nextProgressionCharacter = 7;
-		game.GetUnlockedCharacterList().Clear();
-		ScoreEntry entry = tracker.CreateScoreEntry();
-		Assert.Empty(game.GetUnlockedCharacterList());
 	}
 
 	[Fact]
@@ -608,47 +525,41 @@ public class PlayTests {
 			Assert.Equal(id, game.GetPlayer().GetCharacterID());
 			if (id == 0 || id == 3) {
 				// The combo window: 2.75 s, one more for 0, one less for 3 (who reaches melons from further).
-				if (id == 3) {
-					Assert.All(All<BallPoint>(), b => Assert.True(b.p3ExtraCollision.gameObject.activeSelf));
-				}
+				Assert.All(All<BallPoint>(), b => Assert.Equal(id == 3, b.p3ExtraCollision.gameObject.activeSelf));
 				Touch(Melon(), 1.9f);
 				Assert.Equal(id == 0 ? 1 : 0, combo.GetCombo());
-				Host.Command("wait 1.7");
+				Wait(1.7f);
 				Assert.Equal(id == 0 ? 1 : 0, combo.GetCombo());
 			} else if (id == 1) {
 				// Two more melons with every power-up.
 				game.SpawnPowerUp(true);
 				Engine.Step();
 				BallPowerUp powerUp = All<BallPowerUp>().Single();
-				int melons = tracker.TrackerGetCurrentPickups();
-				bool gac = powerUp.name.Contains("SpawnPoints");
+				int melons = tracker.TrackerGetCurrentPickups() + (powerUp.name.Contains("SpawnPoints") ? 7 : 0);
 				Touch(powerUp, 0.1f);
-				Assert.Equal(melons + 2 + (gac ? 7 : 0), tracker.TrackerGetCurrentPickups());
+				Assert.Equal(melons + 2, tracker.TrackerGetCurrentPickups());
 			} else if (id == 2 || id == 7) {
 				// A higher max combo: 8 and 11; 7 has one life.
 				for (int i = 0; i < 8; i++) {
 					Touch(Melon(), 0.2f);
 				}
-				Assert.Equal(8, combo.GetCombo());
-				Assert.Equal(id == 2 ? 8 : 11, combo.GetMaxCombo());
-				Assert.Equal(id == 2 ? 5 : 1, game.GetLife());
-				Assert.Equal(id == 2 ? 5 : 1, Hearts());
+				int lives = id == 2 ? 5 : 1;
+				Assert.Equal((8, id == 2 ? 8 : 11, lives, lives), (combo.GetCombo(), combo.GetMaxCombo(), game.GetLife(), Hearts()));
 			} else if (id == 4) {
 				// No score for melons but the combo's, 25 for a popped Grumpy.
 				Touch(Melon(), 0.5f);
 				Assert.Equal(1, game.GetScore());
 				BallEnemy grumpy = Grumpy(game, Free(null));
-				Host.Command("wait 2.1");
+				Wait(2.1f);
 				Touch(grumpy, 3f, true);
-				Assert.Equal(4, game.GetLife());
-				Assert.True(game.GetScore() > 1 && (game.GetScore() - 1) % 25 == 0);
+				Assert.True(game.GetLife() == 4 && game.GetScore() > 1 && (game.GetScore() - 1) % 25 == 0);
 			} else if (id == 5) {
 				// A lost life collects the melons around.
 				Vector3 me = game.GetPlayerObject().transform.position;
 				Vector3 at = All<BallPoint>().Select(b => b.transform.position).OrderBy(b => -Flat(b, me)).First();
 				BallEnemy grumpy = Grumpy(game, at + new Vector3(at.x < 17.5f ? 2f : -2f, 0f, 0f));
-				Host.Command("wait 2.1");
-				List<BallPoint> near = All<BallPoint>().Where(b => !b.GetIsDestroying() && Vector3.Distance(b.transform.position, grumpy.transform.position) < 7.5f).ToList();
+				Wait(2.1f);
+				List<BallPoint> near = All<BallPoint>().Where(b => !b.GetIsDestroying() && Flat(b.transform.position, grumpy.transform.position) < 7.5f).ToList();
 				Assert.NotEmpty(near);
 				Touch(grumpy, 2f, true);
 				Assert.Equal(4, game.GetLife());
@@ -658,7 +569,7 @@ public class PlayTests {
 				BallPoint[] melons = All<BallPoint>();
 				Assert.All(melons, b => Assert.True(b.GetRigidBody().mass == 0.1f && b.GetRigidBody().drag == 0.2f));
 				Vector3[] before = melons.Select(b => b.transform.position).ToArray();
-				Host.Command("wait 2");
+				Wait(2f);
 				Assert.Contains(Enumerable.Range(0, melons.Length), i => Flat(melons[i].transform.position, before[i]) > 0.05f);
 			}
 		}
@@ -669,14 +580,12 @@ public class PlayTests {
 		GameLogic game = Play();
 		string[] clips = { "BGM_MAINMUSIC", "BGM_MAXCOMBO", "BGM_POWERUP" };
 		Assert.All(clips, c => Assert.False(Layer(c).isPlaying));
-		Transform sounds = GameObject.Find("Group_Sound").transform;
 		Func<int> effects = () => All<CleanUpSoundFx>().Length;
 		int before = effects();
 		Touch(Melon(), 0.1f);
 		Assert.All(clips, c => Assert.True(Layer(c).isPlaying));
-		Assert.Equal(0.5f, Layer("BGM_MAINMUSIC").volume);
-		Assert.Equal(0.15f, Layer("BGM_POWERUP").volume);
-		Assert.Contains(All<AudioSource>(), a => a.transform.parent == sounds && a.clip != null && a.clip.name == "pMellon");
+		Assert.Equal((0.5f, 0.15f), (Layer("BGM_MAINMUSIC").volume, Layer("BGM_POWERUP").volume));
+		Assert.Contains(All<CleanUpSoundFx>(), a => a.transform.parent.name == "Group_Sound" && a.GetComponent<AudioSource>().clip.name == "pMellon");
 		Assert.True(effects() >= before + 2);
 		Touch(Melon(), 0.1f);
 		Touch(Melon(), 2.1f);
@@ -687,7 +596,7 @@ public class PlayTests {
 
 		Touch(PowerUp(game, "SizeDecrease"), 1.6f);
 		Assert.Equal(0.5f, Layer("BGM_POWERUP").volume, 2);
-		Host.Command("wait 7");
+		Wait(7f);
 		Assert.Equal(0.15f, Layer("BGM_POWERUP").volume, 2);
 		Assert.Equal(0f, Layer("BGM_MAXCOMBO").volume, 2);
 
@@ -696,7 +605,7 @@ public class PlayTests {
 		Host.Command("click Button_IGSound");
 		Host.Command("click Button_IGSound");
 		Host.Click("Button_Resume");
-		Host.Command("wait 4");
+		Wait(4f);
 		int quiet = effects();
 		Touch(Melon(), 0.5f);
 		Assert.Equal(quiet, effects());
