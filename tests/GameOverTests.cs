@@ -9,17 +9,7 @@ public class GameOverTests {
 
 	// A new game from the menu with character 0, past the how-to-play screen and the countdown.
 	static GameLogic Play() {
-		Fresh.World();
-		Host.Start();
-		return Begin();
-	}
-
-	static GameLogic Begin() {
-		Host.Command("wait 8");
-		Assert.True(Host.Click("Button_Play"));
-		Host.Command("wait 1");
-		Assert.True(Host.Click("000PlayerCharacter0"));
-		return Again();
+		return Fresh.Game();
 	}
 
 	// A game scene has loaded: remove its how-to-play screen and wait out the countdown.
@@ -373,7 +363,7 @@ public class GameOverTests {
 		int lowSlot = board.GetScoreEntryList().Find(e => e.name == "Low").id;
 
 		// Score 0 is below the whole board: no ribbon, no name entry, straight on to the buttons.
-		GameLogic game = Begin();
+		GameLogic game = Fresh.NewGame();
 		UIGameOver window = Die(game);
 		Assert.True(WaitFor(PlayAgainOn));
 		Assert.False(Shown("HighscoreEnterName"));

@@ -43,14 +43,7 @@ public class OnlineTests {
 	// A game as character 0 that ends at once (the way a Grumpy's last hit does), up to the name entry
 	static void PlayToNameEntry() {
 		Host.Start();
-		Host.Command("wait 8");
-		Host.Command("click Button_Play");
-		Host.Command("wait 1");
-		Host.Command("click 000PlayerCharacter0");
-		Host.Command("wait 3");
-		Host.Command("click Button_RemoveScreen");
-		Host.Command("wait 5");
-		GameObject.Find("GameScripts").GetComponent<GameLogic>().AddLife(-5);
+		Fresh.NewGame().AddLife(-5);
 		Host.Command("wait 6");
 	}
 

@@ -16,19 +16,7 @@ public class PlayTests {
 
 	// A new game as character _id (unlocked first), past How to Play and the countdown.
 	static GameLogic Play(int _id = 0) {
-		Fresh.World();
-		if (_id != 0) {
-			PlayerPrefs.SetInt("unlockedcharacter" + _id, 1);
-		}
-		Host.Start();
-		Host.Command("wait 8");
-		Assert.True(Host.Click("Button_Play"));
-		Host.Command("wait 1");
-		Assert.True(Host.Click(All<UIPlayerEntry>().First(e => e.id == _id && !e.name.EndsWith("(Clone)")).name));
-		Host.Command("wait 3");
-		Assert.True(Host.Click("Button_RemoveScreen"));
-		Host.Command("wait 5");
-		return GameObject.Find("GameScripts").GetComponent<GameLogic>();
+		return Fresh.Game(_id);
 	}
 
 	static float Flat(Vector3 _a, Vector3 _b) {
