@@ -111,7 +111,8 @@ public class PlayTests {
 		Assert.False(Layer("BGM_MAINMUSIC").isPlaying);
 		Host.Command("mouse 1200 360 1");
 		Assert.True(player.transform.position.x > 18.5f);
-		Host.Command("key W+D 1");
+		// Straight up, away from the right wall (a hit there would shake the camera).
+		Host.Command("key W 1");
 		Vector3 p = player.transform.position;
 		Camera camera = player.GetMainCamera();
 		Assert.True(p.y > 1f && Flat(camera.transform.position, p) < 2f && camera.orthographicSize > 10.5f);
