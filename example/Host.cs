@@ -19,6 +19,8 @@ public static class Host {
 		GamePrefabs.Register();
 		GameOverPrefabs.Register();
 		Application.LoadLevel(0);
+		// The frame that loads level 0, then the one in which its scripts start.
+		Engine.Step();
 		Engine.Step();
 	}
 

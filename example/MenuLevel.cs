@@ -6,7 +6,7 @@
 //   DontDestroyOnLoad), its child "SoundManager" (SoundManager, MusicManager, AudioSource).
 // - "UI Root (2D)" (root; TransitionRootST) > "Camera" (GlobalScripts.uiCamera), "Panel" >
 //   the three UIScreens of UIScreenManager, all persistent (the manager keeps links to them):
-//   "MainMenu"  Button_Play, Button_Highscore, Button_MoreGames (its buttonList), Button_Sound,
+//   "MainMenu"  Button_Play, Button_Highscore, Button_MoreGames, Button_Exit (its buttonList), Button_Sound,
 //               Button_EasterEgg, CharacterSprite and the decorations;
 //   "GameMenu"  (inactive) the pause menu: Button_Resume, Button_Restart, Button_MainMenu,
 //               Button_IGSound;
@@ -79,7 +79,10 @@ public static class MenuLevel {
 		UIButton play = Button("Button_Play", menuObject, 220f, 60f, "m1ButtonPlay", uiButtons, "MainMenu_Button_NewGame");
 		UIButton highscore = Button("Button_Highscore", menuObject, 220f, -60f, "m1ButtonHighscore", uiButtons, "MainMenu_Button_Highscores");
 		UIButton moreGames = Button("Button_MoreGames", menuObject, 220f, -180f, "m1ButtonMoreGames", webLogic, "DrarolixMoreGamesWebsite");
-		mainMenu.buttonList = new UIButton[] { play, highscore, moreGames };
+		// GlobalScripts turns the other menu buttons off for the intro; Exit is built off and the intro's end turns it on.
+		UIButton exit = Button("Button_Exit", menuObject, 220f, -300f, "m1ButtonExit", uiButtons, "MainMenu_Button_Quit");
+		exit.enabled = false;
+		mainMenu.buttonList = new UIButton[] { play, highscore, moreGames, exit };
 		Button("Button_Sound", menuObject, 580f, 300f, "m1ButtonSoundOn", soundManager, "Button_MuteSound");
 		// An invisible button over the character.
 		UIButton easterEgg = Button("Button_EasterEgg", menuObject, -260f, -40f, "", globalScripts, "Button_EasterEgg");
@@ -121,6 +124,7 @@ public static class MenuLevel {
 		introTween.duration = 1f;
 		introTween.enabled = false;
 		introTween.onFinished.Add(new EventDelegate(globalScripts, "IntroFadeFinished"));
+		introTween.onFinished.Add(new EventDelegate(() => exit.enabled = true));
 		UISprite logo = Sprite("IntroLogo", panel, 0f, 0f, "introLogo", 512, 256);
 		logo.depth = 101;
 		logo.enabled = false;

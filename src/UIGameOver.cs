@@ -473,8 +473,8 @@ public class UIGameOver : MonoBehaviour {
 	/// Truncates rather than rounds. For example, 3.149 with 2 digits gives 3.14.
 	/// </summary>
 	private float RoundFloatValue(float _value, int _digits){
-		double mult = System.Math.Pow(10.0, (double)_digits);
-		double result = System.Math.Truncate( mult * (double)(decimal)_value ) / mult;
+		decimal mult = (decimal)System.Math.Pow(10.0, (double)_digits);
+		decimal result = System.Math.Truncate( mult * (decimal)_value ) / mult;
 		return (float)result;
 	}
 

@@ -341,14 +341,15 @@ public class GameOverTests {
 	}
 
 	[Fact]
-	public void TickedDecimalFieldsEndOnTheEntrysValue() {
+	public void TickedDecimalFieldsEndOnTheEntrysValueTruncatedToTwoDigits() {
 		Play();
-		new GameObject("Preview").AddComponent<TestGameOver>();
-		Host.Command("wait 0.1");
-		UIGameOver window = GameObject.Find("GameOver Screen").GetComponent<UIGameOver>();
+		GameObject gameOver = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("GameOver"), Vector3.zero, Quaternion.identity);
+		gameOver.transform.parent = GameObject.Find("Panel").transform;
+		UIGameOver window = gameOver.GetComponent<UIGameOver>();
+		window.InitializeGameOverWindow(5, new ScoreEntry("AAA", 3500, 126, 5, 54, 3.149f, 16, 8.78f, 0, string.Empty));
 		Assert.True(WaitFor(() => Shown("HighscoreEnterName")));
-		Assert.Equal("18.89s", Text(window.labelLongestComboTime));
-		Assert.Equal("740.43px", Text(window.labelDistanceTravelled));
+		Assert.Equal("8.78s", Text(window.labelLongestComboTime));
+		Assert.Equal("3.14px", Text(window.labelDistanceTravelled));
 	}
 
 	[Fact]

@@ -71,7 +71,7 @@ public class MenuTests {
 		Assert.Null(Find("IntroFade"));
 		Assert.Equal(0.4f, Find("MenuIntroTune").GetComponent<AudioSource>().volume);
 		Assert.False(sound.GetIsMuted());
-		Assert.Contains("Button_Play[m1ButtonPlay] on, Button_Highscore[m1ButtonHighscore] on, Button_MoreGames[m1ButtonMoreGames] on, Button_Sound[m1ButtonSoundOn] on, Button_EasterEgg on", Host.Screen());
+		Assert.Contains("Button_Play[m1ButtonPlay] on, Button_Highscore[m1ButtonHighscore] on, Button_MoreGames[m1ButtonMoreGames] on, Button_Exit[m1ButtonExit] on, Button_Sound[m1ButtonSoundOn] on, Button_EasterEgg on", Host.Screen());
 
 		// A second start keeps the first run's install date.
 		PlayerPrefs.SetString("installDate", "first");

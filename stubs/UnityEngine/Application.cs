@@ -17,8 +17,10 @@ namespace UnityEngine {
 			Console.Out.WriteLine("OpenURL: " + _url);
 		}
 
+		// The program ends with code 0 after the frame (PlayerPrefs are written on every set).
 		public static void Quit() {
 			Console.Out.WriteLine("Quit");
+			Engine.quitting = true;
 		}
 	}
 

@@ -33,6 +33,7 @@ namespace UnityEngine {
 		static int assetDepth;
 		static bool building;
 		static int levelToLoad = -1;
+		internal static bool quitting;
 
 		// Runs one frame.
 		public static void Step() {
@@ -56,6 +57,10 @@ namespace UnityEngine {
 				int level = levelToLoad;
 				levelToLoad = -1;
 				LoadLevelNow(level);
+			}
+			if (quitting) {
+				Console.Out.Flush();
+				Environment.Exit(0);
 			}
 		}
 
@@ -83,6 +88,7 @@ namespace UnityEngine {
 			assetDepth = 0;
 			building = false;
 			levelToLoad = -1;
+			quitting = false;
 			Application.loadedLevel = 0;
 			Input.Clear();
 			PlayerPrefs.Load();
