@@ -94,7 +94,7 @@ public class BallEnemy : MonoBehaviour
     private void UpdateBodyExpressions()
     {
         rotation += (swayPower) * Time.deltaTime;
-        gameObject.transform.rotation = Quaternion.Euler(gameObject.transform.rotation.x, gameObject.transform.rotation.y, Mathf.Sin(rotation) * 5.0f);
+        gameObject.transform.rotation = Quaternion.Euler(gameObject.transform.eulerAngles.x, gameObject.transform.eulerAngles.y, Mathf.Sin(rotation) * 5.0f);
     }
 
     public void SetMouth(int _mouthID)

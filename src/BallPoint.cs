@@ -172,10 +172,10 @@ public class BallPoint : MonoBehaviour {
             isTweeingOut = false;
             CreateBounceTween();
         }       
-        else
+        else {
             isTweeingOut = true;
-
-        isTweening = false;
+            isTweening = false;
+        }
     }
 
     public void RemoveInitialTween() {

@@ -51,7 +51,7 @@ public class BallPowerUp : MonoBehaviour {
 
         // The slow sine swings the sprite between -8 and 8 degrees.
         rotation += 00.26f * Time.deltaTime;
-        spriteObject.transform.rotation = Quaternion.Euler(spriteObject.transform.rotation.x, spriteObject.transform.rotation.y, (Mathf.Sin(rotation)*8));
+        spriteObject.transform.rotation = Quaternion.Euler(spriteObject.transform.eulerAngles.x, spriteObject.transform.eulerAngles.y, (Mathf.Sin(rotation)*8));
 
         //hover effect
         hoverX += 0.2f * Time.deltaTime;
@@ -107,10 +107,10 @@ public class BallPowerUp : MonoBehaviour {
             isTweeingOut = false;
             CreateBounceTween();
         }
-        else
+        else {
             isTweeingOut = true;
-
-        isTweening = false;
+            isTweening = false;
+        }
     }
 
     public void RemoveInitialTween() {

@@ -157,7 +157,6 @@ public class Combo {
         totalComboDuration += timer;
         timer = 0;
         totalComboTracker += 1;
-        UpdatePlayerBonusSpeed();
         if(combo == 0) {
             SetRandomBGColor();
         }
@@ -173,6 +172,7 @@ public class Combo {
         else {
             gameLogic.GetPlayer().playerComboFx.RefreshCombo(false, _mellonColor);
         }
+        UpdatePlayerBonusSpeed();
 
         // The combo music layer fades to a share of 0.4 over 2 s, so 3 of 6 gives 0.2.
         gameLogic.GetMusicManager().CreateFadeEffect(MusicManager.MusicLayer.combo, ((float)combo / (float)maxCombo) * 0.4f, 2.0f);
@@ -187,9 +187,9 @@ public class Combo {
     }
 
     public void Reset() {
-        // The time left in the window is added, so the total counts until expiry, not the last
-        // pickup.
-        totalComboDuration += (duration + bonusDuration) - timer;
+        // The whole window is added, so the total counts until expiry after the last pickup, however
+        // the combo ended.
+        totalComboDuration += duration + bonusDuration;
         if (totalComboDuration > gameLogic.GetGameTracker().TrackerGetLongestComboTime())
             gameLogic.GetGameTracker().TrackerSetLongestComboTime(totalComboDuration);
         if (totalComboTracker > gameLogic.GetGameTracker().TrackerGetLongestCombo())

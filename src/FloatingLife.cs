@@ -18,8 +18,8 @@ public class FloatingLife : MonoBehaviour
         tweenPosition.ignoreTimeScale = true;
         tweenPosition.style = UITweener.Style.Once;
         tweenPosition.method = UITweener.Method.EaseIn;
-        tweenPosition.from = this.transform.position;
-        tweenPosition.to = new Vector3(this.transform.position.x, this.transform.position.y - 100f, this.transform.position.z);
+        tweenPosition.from = this.transform.localPosition;
+        tweenPosition.to = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y - 100f, this.transform.localPosition.z);
 
         TweenScale tweenScale = this.gameObject.AddComponent<TweenScale>();
         tweenScale.duration = 0.85f;

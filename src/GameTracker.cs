@@ -62,13 +62,14 @@ public class GameTracker : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// With no recorded combo, returns the stored time minus the combo's true duration.
+	/// The stored time runs on to the expiry after the last pickup (Combo.Reset adds the combo's
+	/// true duration, also with no recorded combo), so that duration is taken off.
 	/// </summary>
 	float GetLongestComboTimeAux()
 	{
 		if (trackLongestCombo > 0) 
 		{
-			return trackLongestComboTime;
+			return trackLongestComboTime - gameLogic.GetCombo().GetTrueDuration();
 		}
 		return trackLongestComboTime - gameLogic.GetCombo().GetTrueDuration();
 	}

@@ -298,8 +298,8 @@ public class GlobalScripts : MonoBehaviour {
 	void GenerateBaseRandomSeed()
 	{
 		DateTime time = DateTime.Now;
-		// Time-based seed. Multiplying by the second makes it 0 during second 0 of any minute.
-		randomSeed = (time.DayOfYear + time.Day + time.Hour + time.Minute + time.Millisecond) * time.Second;
+		// Time-based seed. The second is counted from 1, so second 0 does not make it 0.
+		randomSeed = (time.DayOfYear + time.Day + time.Hour + time.Minute + time.Millisecond) * (time.Second + 1);
 		UnityEngine.Random.seed = randomSeed;
 	}
 

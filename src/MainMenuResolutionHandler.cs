@@ -5,7 +5,7 @@ public class MainMenuResolutionHandler : MonoBehaviour {
 	void Start () {
 		float aspectRatio = (float)Screen.width/(float)Screen.height;
 
-		if (aspectRatio > 1.6f && aspectRatio < 1.67f) { // 16:10
+		if (aspectRatio >= 1.6f && aspectRatio < 1.67f) { // 16:10
 			Destroy(GameObject.Find("Enemy0"));
 			GameObject.Find("GlossOverlay").GetComponent<UISprite>().rightAnchor.absolute = 0;
 			GameObject enemy1 = GameObject.Find("Enemy1");

@@ -496,7 +496,7 @@ public class Player : MonoBehaviour
 			// 0.15.
 			if(!lostLifeDoOnce)
 			{
-				rEyeWhite.gameObject.transform.localPosition = new Vector3(0.0f, 0.25f, -0.2f);
+				eyeWhiteBasePosition = new Vector3(0.0f, 0.25f, -0.2f);
 				lostLifeDoOnce = true;
 			}
 
@@ -506,7 +506,7 @@ public class Player : MonoBehaviour
 				lostLifeTimer = 0.0f;
 				lostLife = false;
 				lostLifeDoOnce = false;
-				rEyeWhite.gameObject.transform.localPosition = new Vector3(0.0f, 0.15f, -0.2f);
+				eyeWhiteBasePosition = new Vector3(0.0f, 0.15f, -0.2f);
 			}
 		}
 

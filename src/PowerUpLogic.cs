@@ -628,9 +628,10 @@ public class PowerUpLogic : MonoBehaviour {
 
 	private void DeactivatePowerUp(PowerUpBase _powerUp)
 	{
-		// Goes back to the pool before RemoveEffect. Reset clears the timer so the next use runs
-		// for its full duration.
-		inactivePowerupList.Add(_powerUp);
+		// Goes back to the pool before RemoveEffect (an instant one never left it). Reset clears the
+		// timer so the next use runs for its full duration.
+		if(!inactivePowerupList.Contains(_powerUp))
+			inactivePowerupList.Add(_powerUp);
 		activePowerupList.Remove(_powerUp);
 		_powerUp.RemoveEffect();
 		_powerUp.Reset();

@@ -21,8 +21,8 @@ public class SinRotation : MonoBehaviour
 			rotation += rotationSpeed * Time.deltaTime;
 
 			this.gameObject.transform.rotation = Quaternion.Euler(
-				this.gameObject.transform.rotation.x,
-				this.gameObject.transform.rotation.y,
+				this.gameObject.transform.eulerAngles.x,
+				this.gameObject.transform.eulerAngles.y,
 				Mathf.Sin(rotation) * rotationAmount);
 		}
 	}

@@ -47,7 +47,7 @@ public class UILifeBar : MonoBehaviour {
             o.transform.localScale = Vector3.one;
             // Places the floating panel on the heart at index _lives, the one just lost. This
             // assumes _lives is below the list length when a life is lost.
-            o.transform.position = new Vector3(transform.localPosition.x + lifeSpriteList[_lives].transform.localPosition.x, transform.localPosition.y, 0);
+            o.transform.localPosition = new Vector3(transform.localPosition.x + lifeSpriteList[_lives].transform.localPosition.x, transform.localPosition.y, 0);
             o.GetComponent<FloatingLife>().Initialize();
         }
     }

@@ -117,13 +117,19 @@ public class UIScreen : MonoBehaviour {
 				{					
 					_button.gameObject.SetActive(true);
 					// Buttons stay disabled while animating and are enabled in RemoveButtonTween.
-					_button.isEnabled = false;
+					if(forceButtonState == false)
+					{
+						_button.isEnabled = false;
+					}
 					_ts = CreateTween(_button.gameObject, true);
 					buttonIsFadingIn = true;
 				}
 				else
 				{
-					_button.isEnabled = false;
+					if(forceButtonState == false)
+					{
+						_button.isEnabled = false;
+					}
 					_ts = CreateTween(_button.gameObject, false);
 					buttonIsFadingIn = false;
 				}
@@ -138,8 +144,7 @@ public class UIScreen : MonoBehaviour {
 
 	TweenScale CreateTween(GameObject _gameObject, bool _fadeIn)
 	{
-		_gameObject.AddComponent<TweenScale>();
-		TweenScale _tt = _gameObject.GetComponent<TweenScale>();
+		TweenScale _tt = _gameObject.AddComponent<TweenScale>();
 		_tt.duration = 0.35f;
 		_tt.ignoreTimeScale = true;
 		_tt.style = UITweener.Style.Once;

@@ -61,9 +61,8 @@ public class htpPlayerCombo : MonoBehaviour
 
 				if (comboList.Count > 0) {
 						int comboAmount = comboList.Count + 1;
-						// Integer division: with 3 existing effects the step is 360 / 4 = 90, and
-						// a total that does not divide 360 evenly leaves a gap.
-						deg = 360 / comboAmount;
+						// With 3 existing effects the step is 360 / 4 = 90.
+						deg = 360f / comboAmount;
 						// Existing effects take steps 2, 3 and onward, leaving step 1 for the one
 						// being added.
 						int i = 1;

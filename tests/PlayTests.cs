@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using PU = PowerUpLogic.PowerUpType;
@@ -165,17 +166,29 @@ public class PlayTests {
 		GameLogic game = Play();
 		Combo combo = game.GetCombo();
 		GameTracker tracker = game.GetGameTracker();
+		// The score entry's time: the longest chain's, from its first melon to its last.
+		Func<double> time = () => Math.Round(tracker.CreateScoreEntry().longestComboTime, 1);
 		// Character 0's window: 2.75 s and one more.
 		for (int i = 0; i < 3; i++) {
 			Touch(Melon(), i < 2 ? 0.5f : 3.6f);
 		}
 		Assert.Equal((3, 0), (combo.GetCombo(), tracker.TrackerGetLongestCombo()));
 		Wait(0.3f);
-		Assert.Equal((0, 3, 1.0), (combo.GetCombo(), tracker.TrackerGetLongestCombo(), Math.Round(tracker.TrackerGetLongestComboTime(), 1)));
-		// A shorter chain leaves the record as it is.
+		Assert.Equal((0, 3, 1.0), (combo.GetCombo(), tracker.TrackerGetLongestCombo(), time()));
+		// A shorter chain leaves the record as it is, and so does a Grumpy's touch with no combo.
 		Touch(Melon(), 0.1f);
 		Touch(Melon(), 4f);
-		Assert.Equal((0, 3, 1.0), (combo.GetCombo(), tracker.TrackerGetLongestCombo(), Math.Round(tracker.TrackerGetLongestComboTime(), 1)));
+		BallEnemy grumpy = Grumpy(game, Free(null));
+		Wait(2.1f);
+		Touch(grumpy, 0.02f, true);
+		Assert.Equal((0, 3, 1.0), (combo.GetCombo(), tracker.TrackerGetLongestCombo(), time()));
+		// A chain that a Grumpy cuts 0.5 s after its last melon counts to that melon.
+		grumpy = Grumpy(game, Free(null));
+		Wait(0.2f);
+		Touch(Melon(), 1.5f);
+		Touch(Melon(), 0.5f);
+		Touch(grumpy, 0.02f, true);
+		Assert.Equal((0, 3, 1.5), (combo.GetCombo(), tracker.TrackerGetLongestCombo(), time()));
 	}
 
 	[Fact]
@@ -345,6 +358,11 @@ public class PlayTests {
 		Assert.DoesNotContain("buffs: f", Host.Screen());
 		Wait(0.1f);
 		Assert.False(game.GetPowerUpLogic().GetIsPowerUpEnabled());
+		// Each went back to the pool once, where it already was.
+		List<PowerUpLogic.PowerUpBase> pool = (List<PowerUpLogic.PowerUpBase>)typeof(PowerUpLogic).GetField("inactivePowerupList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.GetPowerUpLogic());
+		foreach (PU type in new[] { PU.REMOVEENEMIES, PU.SPAWNPOINTS, PU.NEWDIRECTION, PU.ADDLIFE }) {
+			Assert.Single(pool, p => p.powerUpType == type);
+		}
 	}
 
 	[Fact]
@@ -439,6 +457,12 @@ public class PlayTests {
 		Assert.Equal((0.5f, combo), (Layer("BGM_MAINMUSIC").volume, game.GetCombo().GetCombo()));
 		Wait(4f);
 		Assert.Equal(0, game.GetCombo().GetCombo());
+		// Paused and resumed within the buttons' 0.35 s tween, the menu button still comes back.
+		Assert.True(Host.Click("Button_GameMenu"));
+		Wait(0.1f);
+		Assert.True(Host.Click("Button_Resume"));
+		Wait(0.5f);
+		Assert.Contains("Button_GameMenu[m1ButtonMenu] on", Host.Screen());
 	}
 
 	[Fact]

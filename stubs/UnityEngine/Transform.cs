@@ -98,6 +98,10 @@ namespace UnityEngine {
 			set { localEuler = new Vector3(0f, 0f, AngleZ(value) - (parentTransform != null ? parentTransform.WorldAngle() : 0f)); }
 		}
 
+		public Vector3 eulerAngles {
+			get { return new Vector3(0f, 0f, WorldAngle()); }
+		}
+
 		// Only the turn about z counts in this 2D game.
 		public void Rotate(Vector3 _axis, float _angle) {
 			localEuler = new Vector3(localEuler.x, localEuler.y, localEuler.z + _angle * Math.Sign(_axis.z));
