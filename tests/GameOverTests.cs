@@ -59,6 +59,14 @@ public class GameOverTests {
 		return GameObject.Find("GameOver Screen").GetComponent<UIGameOver>();
 	}
 
+	// A new game, then the window that TestGameOver opens with its sample values.
+	static UIGameOver Preview() {
+		Play();
+		new GameObject("Preview").AddComponent<TestGameOver>();
+		Host.Command("wait 0.1");
+		return GameObject.Find("GameOver Screen").GetComponent<UIGameOver>();
+	}
+
 	// Steps frames until _done holds, at most _seconds long.
 	static bool WaitFor(Func<bool> _done, float _seconds = 30f) {
 		for (float t = 0f; t < _seconds; t += Engine.FrameTime) {
@@ -264,10 +272,7 @@ public class GameOverTests {
 
 	[Fact]
 	public void PreviewBehavioursOpenTheWindowThePopupAndShiftTheParticleColour() {
-		Play();
-		new GameObject("Preview").AddComponent<TestGameOver>();
-		Host.Command("wait 0.1");
-		UIGameOver window = GameObject.Find("GameOver Screen").GetComponent<UIGameOver>();
+		UIGameOver window = Preview();
 		Assert.True(WaitFor(() => Shown("HighscoreEnterName")));
 		Assert.Equal("3500", Text(window.labelScore));
 		Assert.Equal("126", Text(window.labelPickups));
@@ -300,10 +305,7 @@ public class GameOverTests {
 
 	[Fact]
 	public void FieldsTickByOnePlusATwentiethOfWhatIsLeftAndTheSkipButtonFillsOneField() {
-		Play();
-		new GameObject("Preview").AddComponent<TestGameOver>();
-		Host.Command("wait 0.1");
-		UIGameOver window = GameObject.Find("GameOver Screen").GetComponent<UIGameOver>();
+		UIGameOver window = Preview();
 		Assert.False(Host.Click("FastClickButton"));
 		Assert.True(WaitFor(() => Text(window.labelPickups) != "0", 1.5f));
 		// 126 left: +7, then 119 left: +6, ... 95 left: +5.
