@@ -79,17 +79,17 @@ public class Combo {
     private void UpdateBackground() {
         if(bgWaitNewColor == false) {
             t += Time.deltaTime;
-            float tT = t / bgColorSwitchDuration;            
-            // tT climbs over 4 s, but the transition stops once t reaches 1, so the lerp never
+            float lerpFactor = t / bgColorSwitchDuration;            
+            // lerpFactor climbs over 4 s, but the transition stops once t reaches 1, so the lerp never
             // gets past a quarter. Its pull from the current colour makes the blend ease in.
             UnityEngine.Color bgColor = new UnityEngine.Color(defaultBgColor.r, defaultBgColor.g - (bgColorDecreasePerCombo * combo), defaultBgColor.b - (bgColorDecreasePerCombo * combo), defaultBgColor.a);
 
             //background
-            gameLogic.GetBgSpriteRenderer().color = UnityEngine.Color.Lerp(gameLogic.GetBgSpriteRenderer().color, bgColor, tT);
+            gameLogic.GetBgSpriteRenderer().color = UnityEngine.Color.Lerp(gameLogic.GetBgSpriteRenderer().color, bgColor, lerpFactor);
 
             //outer background
             UnityEngine.Color outerBg = new UnityEngine.Color(defaultBgColor.r, defaultBgColor.g - (bgColorDecreasePerCombo * combo), defaultBgColor.b - (bgColorDecreasePerCombo * combo), TFTools.ConvertFrom255(80));
-            gameLogic.GetBgSpriteRendererOuter().color = UnityEngine.Color.Lerp(gameLogic.GetBgSpriteRendererOuter().color, outerBg, tT);
+            gameLogic.GetBgSpriteRendererOuter().color = UnityEngine.Color.Lerp(gameLogic.GetBgSpriteRendererOuter().color, outerBg, lerpFactor);
 
             if (t >= 1) {
                 bgWaitNewColor = true;

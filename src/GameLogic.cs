@@ -171,8 +171,8 @@ public class GameLogic : MonoBehaviour {
 		CleanUpObjects ();
 
 		//Update LineLerp Position (Compensate for Panel size changes)
-		foreach(LineLerp lL in lineList) {
-			lL.UpdateTargetPosition(Camera.main.ViewportToWorldPoint (new Vector3(0.85f, 0.97f, 0)));
+		foreach(LineLerp lineLerp in lineList) {
+			lineLerp.UpdateTargetPosition(Camera.main.ViewportToWorldPoint (new Vector3(0.85f, 0.97f, 0)));
 		}
 	}
 
@@ -333,17 +333,17 @@ public class GameLogic : MonoBehaviour {
 	void TweenInLifeBar() {
 		// Starts null; the onFinished hook below uses the last sprite's tween, so the list must be
 		// non-empty or the call fails.
-		TweenAlpha tS = null;
+		TweenAlpha tweenAlpha = null;
 		foreach (UISprite uiSprite in uiLifeBar.lifeSpriteList) {
-			tS = uiSprite.gameObject.AddComponent<TweenAlpha> ();
-			tS.duration = 0.85f;
-			tS.ignoreTimeScale = true;
-			tS.style = UITweener.Style.Once;
-			tS.method = UITweener.Method.EaseIn;
-			tS.from = 0f;
-			tS.to = 1f;
+			tweenAlpha = uiSprite.gameObject.AddComponent<TweenAlpha> ();
+			tweenAlpha.duration = 0.85f;
+			tweenAlpha.ignoreTimeScale = true;
+			tweenAlpha.style = UITweener.Style.Once;
+			tweenAlpha.method = UITweener.Method.EaseIn;
+			tweenAlpha.from = 0f;
+			tweenAlpha.to = 1f;
 		}
-		EventDelegate.Add (tS.onFinished, RemoveLifeBarTween);
+		EventDelegate.Add (tweenAlpha.onFinished, RemoveLifeBarTween);
 	}
 
 	void RemoveLifeBarTween() {
@@ -358,7 +358,7 @@ public class GameLogic : MonoBehaviour {
 	/// </summary>
 	void InitialMapSpawn(float _timeToSpawn) {
 		GenerateRandomSeed ();
-		spawnTimer = _timeToSpawn / (float)initialSpawnCount;
+		spawnTimer = _timeToSpawn / initialSpawnCount;
 		Invoke ("SpawnInitialPoints", spawnTimer);
 	}
 
@@ -1078,13 +1078,13 @@ public class GameLogic : MonoBehaviour {
 		if (ballPointList.Count > 0) {
 			foreach (KeyValuePair<GameObject, BallPoint> points in ballPointList) {
 				if (Vector3.Distance (points.Key.transform.position, _position) < _distance) {
-					DelayedPointPickup dpuA = new DelayedPointPickup();
-					dpuA.ballPoint = points.Value;
-					dpuA.spawnPP = true;
-					dpuA.spawnPoint = true;
-					dpuA.spawnEnemy = false;
-					dpuA.playFx = true;
-					AddDelayedPointPickup(dpuA);
+					DelayedPointPickup delayedPickup = new DelayedPointPickup();
+					delayedPickup.ballPoint = points.Value;
+					delayedPickup.spawnPP = true;
+					delayedPickup.spawnPoint = true;
+					delayedPickup.spawnEnemy = false;
+					delayedPickup.playFx = true;
+					AddDelayedPointPickup(delayedPickup);
 				} 
 			}
 		}
@@ -1130,7 +1130,7 @@ public class GameLogic : MonoBehaviour {
 			currentPPTitle.Value.GetUILabel ().text = "* Grape *";
 			currentPPTitle.Value.GetUIUnderLabel ().text = "Bonus Life";
 			//Unlock Challenge Character
-			UnlockCharacter(7);
+			UnlockCharacter((int)PLAYERID.PLAYER8);
 			break;
 
 		case PowerUpLogic.PowerUpType.ENEMIESPICK:

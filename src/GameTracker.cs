@@ -23,11 +23,11 @@ public class GameTracker : MonoBehaviour {
 		ScoreEntry scoreEntry = new ScoreEntry("AAA", gameLogic.GetScore(), trackTotalPickedPickups, trackTotalPickedPowerUps, trackEnemies, RoundFloatValue( trackDistanceTravelled, 2), trackLongestCombo, RoundFloatValue(GetLongestComboTimeAux(), 2), gameLogic.GetPlayer().GetCharacterID(), string.Empty);
 
 		//one time unlockables for global and daily high scores
-		foreach (int value in gameLogic.GetUnlockedCharacterList())
+		foreach (int characterID in gameLogic.GetUnlockedCharacterList())
 		{
 			// Revokes PLAYER4 when this run collected fewer than 10 pickups. The loop breaks right
 			// after the Remove, so the list is never enumerated after it changes.
-			if(value == (int)PLAYERID.PLAYER4 && trackTotalPickedPickups < 10)
+			if(characterID == (int)PLAYERID.PLAYER4 && trackTotalPickedPickups < 10)
 			{
 				gameLogic.GetUnlockedCharacterList().Remove((int)PLAYERID.PLAYER4);
 				break;
@@ -162,9 +162,9 @@ public class GameTracker : MonoBehaviour {
 		}
 	}
 
-	public void TrackerSetLongestComboTime( float _comboDuraction)
+	public void TrackerSetLongestComboTime( float _comboDuration)
 	{
-		trackLongestComboTime = _comboDuraction;
+		trackLongestComboTime = _comboDuration;
 	}
 	public float TrackerGetLongestComboTime()
 	{

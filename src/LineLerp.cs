@@ -63,9 +63,9 @@ public class LineLerp : MonoBehaviour
 	   	// first or it would stay on screen.
 	   	VectorLine.Destroy(ref vectorLine);
 
-        Vector3 _dir = GetDirection(origin, target);
-	    Vector3 _origin = Vector3.Lerp(origin, target, percentage);
-        vectorLine = VectorLine.SetRay3D(color, _origin, _dir);
+        Vector3 direction = GetDirection(origin, target);
+	    Vector3 rayOrigin = Vector3.Lerp(origin, target, percentage);
+        vectorLine = VectorLine.SetRay3D(color, rayOrigin, direction);
 
         vectorLine.lineWidth = 16.0f;
         vectorLine.material = (Resources.Load("Effects/falloffLineAdd", typeof(Material)) as Material);
