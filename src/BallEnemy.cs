@@ -201,8 +201,7 @@ public class BallEnemy : MonoBehaviour
                 else
                 {
                     gameLogic.PlaySound(SoundManager.SoundEffect.pMellon, transform.position);
-                    Color col = gameLogic.GetRandomColor(0.8f, 1f);
-                    gameLogic.PointPickedUp(transform.position, col, null, false, false, false);
+                    gameLogic.PointPickedUp(transform.position, gameLogic.GetRandomColor(0.8f, 1f), null, false, false, false);
                 }
                 // When this hit takes the last life, the ball is destroyed at once with no score
                 // or effects.

@@ -50,7 +50,7 @@ public class BallPowerUp : MonoBehaviour {
         }
 
         // The slow sine swings the sprite between -8 and 8 degrees.
-        rotation += 00.26f * Time.deltaTime;
+        rotation += 0.26f * Time.deltaTime;
         spriteObject.transform.rotation = Quaternion.Euler(spriteObject.transform.eulerAngles.x, spriteObject.transform.eulerAngles.y, (Mathf.Sin(rotation)*8));
 
         //hover effect
@@ -155,8 +155,7 @@ public class BallPowerUp : MonoBehaviour {
             gameLogic.ClearEnemiesAroundPoint(transform.position, 6.5f);
         }
 
-        CircleCollider2D[] circleArray = gameObject.GetComponents<CircleCollider2D>();
-        foreach (CircleCollider2D c in circleArray) {
+        foreach (CircleCollider2D c in gameObject.GetComponents<CircleCollider2D>()) {
             Destroy(c);
         }
     }
@@ -229,8 +228,8 @@ public class BallPowerUp : MonoBehaviour {
         SetParticleColor(gameLogic.GetCombo().GetBackgroundColor());
     }
 
-    public void SetParticleColor(Color _c) {
-        HSBColor hsb = HSBColor.FromColor(_c);
+    public void SetParticleColor(Color _color) {
+        HSBColor hsb = HSBColor.FromColor(_color);
         // Particles take a paler, slightly darker form of the combo background colour at 0.8
         // alpha.
         hsb.s = hsb.s * 0.45f;

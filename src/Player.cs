@@ -135,9 +135,9 @@ public class Player : MonoBehaviour
 		cameraBaseSize = cameraScript.orthographicSize;
 
 		playerObject = GameObject.Find("Player");
-		rigidBody = playerObject.GetComponent<Rigidbody2D>() as Rigidbody2D;
+		rigidBody = playerObject.GetComponent<Rigidbody2D>();
 		gameLogic = GameObject.Find ("GameScripts").GetComponent<GameLogic>();
-		playerComboFx = GetComponent<PlayerComboFx>() as PlayerComboFx;
+		playerComboFx = GetComponent<PlayerComboFx>();
 	
 		cameraHeight = cameraObject.GetComponent<Camera>().orthographicSize;  
 		lastPosition = this.transform.position;
@@ -344,8 +344,7 @@ public class Player : MonoBehaviour
 		
 		if(Input.GetMouseButton(0))
 		{
-			Vector3 v3 = new Vector3(Input.mousePosition.x, Input.mousePosition.y, cameraHeight);
-			Vector3 position = Camera.main.ScreenToWorldPoint(v3);
+			Vector3 position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, cameraHeight));
 
 			//
 			// Get the direction the player should be going
@@ -791,14 +790,14 @@ public class Player : MonoBehaviour
 	{
 		if(ppScaleNew == true)
 		{
-			float pTime = 0.05f;
+			float ppScaleDuration = 0.05f;
 			ppScaleTimer += Time.deltaTime;
 			
-			// While ppScaleTimer is at most pTime, pTime / ppScaleTimer is at least 1, so Lerp
-			// reaches the target scale on the first frame.
-			transform.localScale = Vector3.Lerp(transform.localScale, ppScaleTargetScale, pTime / ppScaleTimer);
+			// While ppScaleTimer is at most ppScaleDuration, ppScaleDuration / ppScaleTimer is at least
+			// 1, so Lerp reaches the target scale on the first frame.
+			transform.localScale = Vector3.Lerp(transform.localScale, ppScaleTargetScale, ppScaleDuration / ppScaleTimer);
 			
-			if(ppScaleTimer > pTime)
+			if(ppScaleTimer > ppScaleDuration)
 			{
 				ppScaleTimer = 0.0f;
 				ppScaleNew = false;
@@ -822,7 +821,7 @@ public class Player : MonoBehaviour
 	{
 		dead = true;
 		
-		TweenScale ts = gameObject.AddComponent<TweenScale>() as TweenScale;
+		TweenScale ts = gameObject.AddComponent<TweenScale>();
 		ts.ignoreTimeScale = true;
 		ts.method = UITweener.Method.EaseInOut;
 		ts.delay = 0.0f;
@@ -882,7 +881,7 @@ public class Player : MonoBehaviour
 	{
 
 		// For example, a combo of 3 gives a trail of 0.6 + 0.2 × 3 = 1.2 s.
-		trailRenderer.time = trailBaseTime + trailTimePerCombo * (float)_combo;
+		trailRenderer.time = trailBaseTime + trailTimePerCombo * _combo;
 	}
 
 	/// <summary>
@@ -1079,20 +1078,20 @@ public class Player : MonoBehaviour
 		//
 		GameObject closestObject = null;
 		float closestDistance = 0.0f;
-		foreach(KeyValuePair<GameObject, BallPowerUp> powerUps in gameLogic.GetPowerUpList())
+		foreach(KeyValuePair<GameObject, BallPowerUp> powerUp in gameLogic.GetPowerUpList())
 		{	
 			// The first entry seeds the minimum, so no sentinel distance is needed.
 			if(closestObject == null)
 			{				
-				closestObject = powerUps.Key; 
+				closestObject = powerUp.Key; 
 				closestDistance = Vector3.Distance(closestObject.transform.position, newPosition);
 			}
 			else
 			{				
-				float newDistance = Vector3.Distance(powerUps.Key.transform.position, newPosition);
+				float newDistance = Vector3.Distance(powerUp.Key.transform.position, newPosition);
 				if(newDistance < closestDistance)
 				{					
-					closestObject = powerUps.Key; 
+					closestObject = powerUp.Key; 
 					closestDistance = newDistance;
 				}
 			}
@@ -1116,8 +1115,8 @@ public class Player : MonoBehaviour
 			cp6_tickCount = 0;
 			
 			// The int Range excludes its upper bound, so the index stays inside the list.
-			int rVal = UnityEngine.Random.Range(0, gameLogic.GetPointList().Count);
-			BallPoint pointObject = gameLogic.GetPointList()[rVal].Value;
+			int randomIndex = UnityEngine.Random.Range(0, gameLogic.GetPointList().Count);
+			BallPoint pointObject = gameLogic.GetPointList()[randomIndex].Value;
 			
 			if(pointObject.GetIsDestroying() == true)
 			{
