@@ -61,7 +61,7 @@ public class GlobalScripts : MonoBehaviour {
 
 	int gameVersion = 52;
 
-	MainMenuHover mmh;
+	MainMenuHover mainMenuHover;
 	UIPlaySound easterEggSound;
 	float easterEggDuration = 0.4f;
 	float easterEggTimer = 0.0f;
@@ -221,9 +221,9 @@ public class GlobalScripts : MonoBehaviour {
 			Destroy(screenTint);
 		}
 
-		foreach (GameObject gameObject in destroyOnSceneSwitch)
+		foreach (GameObject objectToDestroy in destroyOnSceneSwitch)
 		{
-			Destroy(gameObject);
+			Destroy(objectToDestroy);
 		}
 
 		if ( gameState == GameState.MAINMENU )
@@ -234,12 +234,11 @@ public class GlobalScripts : MonoBehaviour {
 			screenManager.SetScreenState(UIScreenManager.UIScreenEnum.MAINMENU, true, false);
 			screenManager.ResetScreenSize(UIScreenManager.UIScreenEnum.MAINMENU);
 
-			GameObject tgObject = GameObject.Find("Button_Sound");
-			tgObject.GetComponent<UIButton>().enabled = true;
-			tgObject = GameObject.Find("Button_EasterEgg");
-			tgObject.GetComponent<UIButton>().enabled = true;
-			UISprite sp = GameObject.Find("Button_Sound").GetComponent<UISprite>();
-			soundManager.SetMuteButtonSprite(sp);
+			GameObject buttonObject = GameObject.Find("Button_Sound");
+			buttonObject.GetComponent<UIButton>().enabled = true;
+			buttonObject = GameObject.Find("Button_EasterEgg");
+			buttonObject.GetComponent<UIButton>().enabled = true;
+			soundManager.SetMuteButtonSprite(GameObject.Find("Button_Sound").GetComponent<UISprite>());
 			// The menu has no GameLogic.Start to end the transition, so its fade goes out from here.
 			GameObject.Find("TransitionFade").GetComponent<TransitionFade>().BeginFadeOut();
         }
@@ -360,10 +359,10 @@ public class GlobalScripts : MonoBehaviour {
 		tempButton = GameObject.Find("Button_EasterEgg").GetComponent<UIButton>();
 		tempButton.enabled = false;
 
-		GameObject lt = GameObject.Find("IntroLogo");
-		if(lt != null)
+		GameObject introLogo = GameObject.Find("IntroLogo");
+		if(introLogo != null)
 		{
-			tempSprite = lt.GetComponent<IntroLogoFade>().fadeIn;
+			tempSprite = introLogo.GetComponent<IntroLogoFade>().fadeIn;
 			tempSprite.enabled = true;
 		}
 	}
@@ -452,16 +451,16 @@ public class GlobalScripts : MonoBehaviour {
 		// switched off.
 		if(easterEggTimer > easterEggDuration)
 		{
-			GameObject gameObject = (GameObject)Instantiate(Resources.Load ("Effects/EasterEgg"), Vector3.zero, Quaternion.identity);
-			gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			GameObject easterEgg = (GameObject)Instantiate(Resources.Load ("Effects/EasterEgg"), Vector3.zero, Quaternion.identity);
+			easterEgg.transform.localPosition = new Vector3(0f, 0f, 0f);
+			easterEgg.transform.localScale = new Vector3(1f, 1f, 1f);
 			
-			if(mmh == null)
+			if(mainMenuHover == null)
 			{
-				mmh = GameObject.Find("CharacterSprite").GetComponent<MainMenuHover>();
+				mainMenuHover = GameObject.Find("CharacterSprite").GetComponent<MainMenuHover>();
 			}
 			easterEggSound.enabled = true;
-			mmh.SetSpeedMod(60f);
+			mainMenuHover.SetSpeedMod(60f);
 			
 			// Cancels any pending reset so repeated presses extend the shake instead of cutting it
 			// short.
@@ -478,7 +477,7 @@ public class GlobalScripts : MonoBehaviour {
 	
 	void InvokeResetEasterEggShakeSpeed()
 	{
-		mmh.SetSpeedMod(1);
+		mainMenuHover.SetSpeedMod(1);
 	}
 
 	/// <summary>
@@ -487,10 +486,10 @@ public class GlobalScripts : MonoBehaviour {
 	/// </summary>
 	public void IntroLogoFadeInFinished()
 	{
-		GameObject gameObject = GameObject.Find("IntroLogo");
-        if (gameObject != null)
+		GameObject introLogo = GameObject.Find("IntroLogo");
+        if (introLogo != null)
         {
-            IntroLogoFade introLogoFade = gameObject.GetComponent<IntroLogoFade>();
+            IntroLogoFade introLogoFade = introLogo.GetComponent<IntroLogoFade>();
             introLogoFade.fadeOut.enabled = true;
         }
 	}
@@ -499,10 +498,10 @@ public class GlobalScripts : MonoBehaviour {
 	{
 		Destroy (GameObject.Find ("IntroLogo"));
 
-		GameObject gameObject = GameObject.Find("IntroFade");
-		if(gameObject != null)
+		GameObject introFade = GameObject.Find("IntroFade");
+		if(introFade != null)
 		{
-			gameObject.GetComponent<TweenAlpha>().enabled = true;
+			introFade.GetComponent<TweenAlpha>().enabled = true;
 		}
 
 

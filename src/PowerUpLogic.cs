@@ -149,8 +149,7 @@ public class PowerUpLogic : MonoBehaviour {
         public override bool ApplyEffect()
         {
 			// The loop bound is inclusive, so this spawns 7 points.
-			int count2 = 6;
-			for(int i = 0 ; i <= count2 ; i ++) 
+			for(int i = 0 ; i <= 6 ; i ++) 
 				gameLogic.SpawnPoint(true ,false, true);
 
             return true; //make the buff appear

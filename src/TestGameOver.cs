@@ -16,9 +16,9 @@ public class TestGameOver : MonoBehaviour
 		gameOver.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
 		// Fixed sample values just to render the game-over window with plausible data.
-		int characterNum = 5;
+		int ownHighscoreRank = 5;
 
 		ScoreEntry score = new ScoreEntry("AAA", 3500, 126, 5, 54, 740.43f, 16, 18.89f, 0, string.Empty);
-		gameOver.GetComponent<UIGameOver>().InitializeGameOverWindow(characterNum, score);
+		gameOver.GetComponent<UIGameOver>().InitializeGameOverWindow(ownHighscoreRank, score);
 	}
 }

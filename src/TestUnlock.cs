@@ -14,8 +14,8 @@ public class TestUnlock : MonoBehaviour
 
 	private void BeginTest()
 	{
-		GameObject ingame = (GameObject)Instantiate(Resources.Load("CharacterUnlocked"), transform.position, Quaternion.identity);
-		ingame.GetComponent<UINewPlayerUnlock>().InitializeNewPlayerUnlock(1, 0, null);
+		GameObject unlockPopup = (GameObject)Instantiate(Resources.Load("CharacterUnlocked"), transform.position, Quaternion.identity);
+		unlockPopup.GetComponent<UINewPlayerUnlock>().InitializeNewPlayerUnlock(1, 0, null);
 		// Removes the test object so the unlock runs only once.
 		Destroy(gameObject);
 	}

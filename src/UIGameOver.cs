@@ -196,9 +196,7 @@ public class UIGameOver : MonoBehaviour {
 	/// t is how far along the count is. For example, at 30 shown with 10 left, t = 30/40 = 0.75.
 	/// </summary>
 	private void UpdatePitch(float _current, float _toAdd){
-		float c = _current;
-		float a = _toAdd;
-		t =  c / (a + c);
+		t =  _current / (_toAdd + _current);
 		pitch = Mathf.Lerp(0.5f, maxAddedPitch, t);
 		if(audioSource != null)
 			audioSource.pitch = basePitch + pitch;
@@ -473,13 +471,13 @@ public class UIGameOver : MonoBehaviour {
 	/// Truncates rather than rounds. For example, 3.149 with 2 digits gives 3.14.
 	/// </summary>
 	private float RoundFloatValue(float _value, int _digits){
-		decimal mult = (decimal)System.Math.Pow(10.0, (double)_digits);
+		decimal mult = (decimal)System.Math.Pow(10.0, _digits);
 		decimal result = System.Math.Truncate( mult * (decimal)_value ) / mult;
 		return (float)result;
 	}
 
 	private void FinishedCountingScore(){
-		bool skipRibbon = false;
+		bool ribbonShown = false;
 
 		// The online ribbon and the own-rank ribbon can both show. Either one leads to name entry
 		// before unlocks.
@@ -489,14 +487,14 @@ public class UIGameOver : MonoBehaviour {
 				ribbonOnlineHighscore.SetActive(true);
 				labelRibbonOnlineRank.text = "[00D0FF]#" + webLogic.GetReturnCodeRank();
 				labelRibbonOnlineHighscore.text = "[00D0FF]GLOBAL DAILY HIGHSCORE[-]";
-				skipRibbon = true;
+				ribbonShown = true;
 				break;
 			case 2:
 				//Activate "Global Highscore" ribbon
 				ribbonOnlineHighscore.SetActive(true);
 				labelRibbonOnlineRank.text = "[C07DFF]#" + webLogic.GetReturnCodeRank();
 				labelRibbonOnlineHighscore.text = "[C07DFF]GLOBAL ALL-TIME HIGHSCORE[-]";
-				skipRibbon = true;
+				ribbonShown = true;
 				break;
 		}
 		
@@ -504,12 +502,12 @@ public class UIGameOver : MonoBehaviour {
 			//Activate "Highscore" ribbon
 			ribbonOwnHighscore.SetActive(true);
 			labelRibbonOwnRank.text = "[00FFB4]#" + ownHighscoreRank;
-			skipRibbon = true;
+			ribbonShown = true;
 		}
 
 		webLogic.PostKongregate(scoreEntry);
 
-		if(skipRibbon){
+		if(ribbonShown){
 			Invoke("HighscoreEnterName", 1.4f);
 		}else{
 			Invoke("CheckCharacterUnlocks", 1.4f);
@@ -585,8 +583,8 @@ public class UIGameOver : MonoBehaviour {
 	/// Returns true only the first time a character ID is stored as unlocked.
 	/// </summary>
 	public bool UnlockCharacter(int _characterID){
-		int i = PlayerPrefs.GetInt("unlockedcharacter"+_characterID, -1);
-		if(i == 1) // ALREADY UNLOCKED
+		int unlockedState = PlayerPrefs.GetInt("unlockedcharacter"+_characterID, -1);
+		if(unlockedState == 1) // ALREADY UNLOCKED
 			return false;
 		PlayerPrefs.SetInt("unlockedcharacter"+_characterID, 1);
 		return true; // SUCCESS

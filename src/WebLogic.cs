@@ -135,10 +135,10 @@ public class WebLogic : MonoBehaviour {
 	
 	public void PostTwitter() {
 		string txtToSend = string.Empty;
-		int i = PlayerPrefs.GetInt("score" + 0, -1);
+		int score = PlayerPrefs.GetInt("score" + 0, -1);
 
-		if (i != -1) {
-			txtToSend = "I've scored " + i + " in Tiny Fruit! Can you beat me? Get it for Android on Google Play!";
+		if (score != -1) {
+			txtToSend = "I've scored " + score + " in Tiny Fruit! Can you beat me? Get it for Android on Google Play!";
 		}
 		else {
 			txtToSend = "I'm playing Tiny Fruit! Get it for Android on Google Play!";
