@@ -26,7 +26,7 @@ public class FloatingLife : MonoBehaviour
         tweenScale.ignoreTimeScale = true;
         tweenScale.style = UITweener.Style.Once;
         tweenScale.method = UITweener.Method.EaseIn;
-        tweenScale.@from = this.transform.localScale;
+        tweenScale.from = this.transform.localScale;
         tweenScale.to = Vector3.zero;
 
         // The colour tween goes on the sprite's own object, while position and scale go on this

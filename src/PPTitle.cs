@@ -25,9 +25,9 @@ public class PPTitle : MonoBehaviour
             Destroy(ts);
         }
 
-        foreach(TweenAlpha ts in tweenAlphaArray)
+        foreach(TweenAlpha ta in tweenAlphaArray)
         {
-            Destroy(ts);
+            Destroy(ta);
         }
 
         TweenAlpha _tweenAlpha = this.gameObject.AddComponent<TweenAlpha>();

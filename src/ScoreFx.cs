@@ -19,10 +19,10 @@ public class ScoreFx : MonoBehaviour
         HSBColor _hsbColor = HSBColor.FromColor(_color);
         _hsbColor.s = _hsbColor.s * 0.9f;
 
-        int massive = UnityEngine.Random.Range(0, 2);
+        int hueDirection = UnityEngine.Random.Range(0, 2);
         float _hueVariation = 0.0f;
 
-        if (massive == 0)
+        if (hueDirection == 0)
         {
             _hueVariation = UnityEngine.Random.Range(-0.01f, -0.05f);
         }
@@ -32,7 +32,6 @@ public class ScoreFx : MonoBehaviour
         }
 
         _hsbColor.h = _hsbColor.h + _hueVariation;
-        Color _color2 = HSBColor.ToColor(_hsbColor);
-        particleSystem.startColor = _color2;
+        particleSystem.startColor = HSBColor.ToColor(_hsbColor);
 	}
 }

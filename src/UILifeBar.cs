@@ -13,10 +13,10 @@ public class UILifeBar : MonoBehaviour {
 	private void Start () {
         float heartSpace = 70;
 
-        Vector3 backgroundLocator = GameObject.Find("BuffBaseGridLocator").transform.localPosition;
+        Vector3 gridLocatorPosition = GameObject.Find("BuffBaseGridLocator").transform.localPosition;
         // Shifts left by half the row's width so it sits centred. With 5 hearts 70 apart that is
         // -(70*4/2) = -140.
-        transform.localPosition = new Vector3(-(heartSpace * (maxLife - 1) / 2), backgroundLocator.y, 0);
+        transform.localPosition = new Vector3(-(heartSpace * (maxLife - 1) / 2), gridLocatorPosition.y, 0);
 		for(int i = 0;i < lifeSpriteList.Length;i++)
         {
             lifeSpriteList[i].transform.localPosition = new Vector3(i * heartSpace, 0, 0);

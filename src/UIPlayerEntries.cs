@@ -39,16 +39,16 @@ public class UIPlayerEntries : MonoBehaviour {
         List<UIPlayerEntry> entrySortList = new List<UIPlayerEntry>();
         // SortList only brings unlocked characters to the front. The final order comes from the
         // names set below.
-        foreach (UIPlayerCharInfo caster in SortList(_characterList))
+        foreach (UIPlayerCharInfo charInfo in SortList(_characterList))
         {
             GameObject go = null;
-			go = (GameObject)Instantiate(Resources.Load("CharacterEntries/player" + caster.id + ""), Vector3.zero, Quaternion.identity);
+			go = (GameObject)Instantiate(Resources.Load("CharacterEntries/player" + charInfo.id + ""), Vector3.zero, Quaternion.identity);
             
             if(go != null)
             {
                 UIPlayerEntry pe = go.GetComponent<UIPlayerEntry>();
-                pe.id = caster.id;
-                pe.Initialize(caster.unlocked);
+                pe.id = charInfo.id;
+                pe.Initialize(charInfo.unlocked);
                 entrySortList.Add(pe);
                 entryList.Add(go);
             }
@@ -110,11 +110,11 @@ public class UIPlayerEntries : MonoBehaviour {
         }
 
         // Add all UIPlayerEntry entries to the uiTable and pos/scale them
-        foreach (GameObject gorowni in entryList)
+        foreach (GameObject entryObject in entryList)
         {
-            gorowni.transform.parent = gameObject.transform;
-            gorowni.transform.localPosition = Vector3.zero;
-            gorowni.transform.localScale = new Vector3(1, 1, 1);
+            entryObject.transform.parent = gameObject.transform;
+            entryObject.transform.localPosition = Vector3.zero;
+            entryObject.transform.localScale = new Vector3(1, 1, 1);
         }
 
         DelayedAnchor();
@@ -154,25 +154,25 @@ public class UIPlayerEntries : MonoBehaviour {
 
     private void CheckTransforms()
     {
-        bool everythingOK = false;
+        bool needsReset = false;
         foreach (GameObject go in entryList)
         {
             // An entry is treated as misplaced if its Y is above 10000 or its X is outside
             // 310-330. In either case the table is laid out again.
             if (go.transform.localPosition.y > 10000)
             {
-                everythingOK = true;
+                needsReset = true;
                 break;
             }
 
             if (go.transform.localPosition.x < 310 || go.transform.localPosition.x > 330)
             {
-                everythingOK = true;
+                needsReset = true;
                 break;
             }
         }
 
-        if (everythingOK)
+        if (needsReset)
         {
             DelayedReset();
         }
@@ -238,9 +238,7 @@ public class UIPlayerEntries : MonoBehaviour {
     // Linq Funcs
     private List<UIPlayerCharInfo> SortList(List<UIPlayerCharInfo> _list)
     {
-        var listayy = _list.OrderByDescending(x => x.unlocked).ToList();
-
-        return listayy;
+        return _list.OrderByDescending(x => x.unlocked).ToList();
     }
 
     private int GetProgressionIndex(List<UIPlayerEntry> entrySortList, GlobalScripts _globalScripts)

@@ -167,10 +167,10 @@ public class UIScoreListTable : MonoBehaviour {
 	{
 		bool _resetTable = false;
 		
-		foreach (GameObject list in listedObjects)
+		foreach (GameObject listedObject in listedObjects)
 		{
-			if(list.transform.localPosition.y > 10000f ||
-			   (list.transform.localPosition.x < 390f || list.transform.localPosition.x > 400f))
+			if(listedObject.transform.localPosition.y > 10000f ||
+			   (listedObject.transform.localPosition.x < 390f || listedObject.transform.localPosition.x > 400f))
 			{
 				_resetTable = true; //Faulty transform location values
 			}

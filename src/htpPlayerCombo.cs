@@ -38,7 +38,7 @@ public class htpPlayerCombo : MonoBehaviour
 				float angle = UpdateRotations ();
 				// The angle is converted from degrees to radians; sin for x and cos for y put
 				// angle 0 straight above the centre.
-				comboObject.transform.localPosition = new Vector3 (Mathf.Sin (0.0174532924f * angle) * distance, Mathf.Cos (0.0174532924f * angle) * distance, -0.089f);
+				comboObject.transform.localPosition = new Vector3 (Mathf.Sin (Mathf.Deg2Rad * angle) * distance, Mathf.Cos (Mathf.Deg2Rad * angle) * distance, -0.089f);
 
 				ComboObject obj = new ComboObject ();
 				obj.comboObject = comboObject;
@@ -60,16 +60,16 @@ public class htpPlayerCombo : MonoBehaviour
 				float deg = 0;
 
 				if (comboList.Count > 0) {
-						int comboAmount = comboList.Count + 1;
+						int slotCount = comboList.Count + 1;
 						// With 3 existing effects the step is 360 / 4 = 90.
-						deg = 360f / comboAmount;
+						deg = 360f / slotCount;
 						// Existing effects take steps 2, 3 and onward, leaving step 1 for the one
 						// being added.
 						int i = 1;
 
 						foreach (ComboObject obj in comboList) {
 								i++;
-								obj.comboObject.transform.localPosition = new Vector3 (Mathf.Sin (0.0174532924f * (deg * i)) * distance, Mathf.Cos (0.0174532924f * (deg * i)) * distance, obj.comboObject.transform.localPosition.z);
+								obj.comboObject.transform.localPosition = new Vector3 (Mathf.Sin (Mathf.Deg2Rad * (deg * i)) * distance, Mathf.Cos (Mathf.Deg2Rad * (deg * i)) * distance, obj.comboObject.transform.localPosition.z);
 						}
 				}
 
