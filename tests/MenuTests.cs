@@ -53,7 +53,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job1_StartPlaysTheIntroThenEnablesTheMenu() {
+	public void StartPlaysTheIntroThenEnablesTheMenu() {
 		Fresh.World();
 		Host.Start();
 		Host.Command("wait 0.5");
@@ -81,7 +81,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job2_SoundButtonTurnsTheMusicOff() {
+	public void SoundButtonTurnsTheMusicOff() {
 		Menu();
 		Host.Command("click Button_Sound");
 		string screen = Host.Screen();
@@ -94,7 +94,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job3_EasterEggShakesTheCharacterForHalfASecond() {
+	public void EasterEggShakesTheCharacterForHalfASecond() {
 		Menu();
 		float calm = Travel(0.1f);
 		Host.Command("click Button_EasterEgg");
@@ -106,7 +106,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job4_HighscoreBoardShowsTheLocalTopTenOrNoHighscore() {
+	public void HighscoreBoardShowsTheLocalTopTenOrNoHighscore() {
 		Menu();
 		Host.Command("click Button_Highscore");
 		Host.Command("wait 1");
@@ -134,7 +134,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job5_CharacterSelectListsTheCharactersAndStartsAGame() {
+	public void CharacterSelectListsTheCharactersAndStartsAGame() {
 		Fresh.World();
 		PlayerPrefs.SetInt("unlockedcharacter5", 1);
 		PlayerPrefs.SetInt("charplayed5", 2);
@@ -169,7 +169,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job6_TransitionsRepeatBetweenGameAndMenu() {
+	public void TransitionsRepeatBetweenGameAndMenu() {
 		Menu();
 		for (int round = 0; round < 3; round++) {
 			NewGame(0);
@@ -210,7 +210,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job7_HowToPlayThenCountdownThenPlay() {
+	public void HowToPlayThenCountdownThenPlay() {
 		Menu();
 		NewGame(0);
 		GlobalScripts gs = GlobalScripts.Instance;

@@ -104,7 +104,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job8_MouseAndKeysMoveThePlayerAndMelonsScoreAndComeBack() {
+	public void MouseAndKeysMoveThePlayerAndMelonsScoreAndComeBack() {
 		GameLogic game = Play();
 		GameTracker tracker = game.GetGameTracker();
 		Player player = game.GetPlayer();
@@ -132,7 +132,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job9_QuickMelonsRaiseTheComboToSixThenItRunsOut() {
+	public void QuickMelonsRaiseTheComboToSixThenItRunsOut() {
 		GameLogic game = Play();
 		Combo combo = game.GetCombo();
 		Player player = game.GetPlayer();
@@ -192,7 +192,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job10_GrumpiesTurnHarmfulBounceAndTheirTouchCostsALifeAndClearsNearbyOnes() {
+	public void GrumpiesTurnHarmfulBounceAndTheirTouchCostsALifeAndClearsNearbyOnes() {
 		GameLogic game = Play();
 		Touch(Melon(), 0.1f);
 		Host.Command("key F 0.1");
@@ -274,7 +274,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job11_APowerUpTouchShowsItsTitleAndBuffAndEndsAfterItsDuration() {
+	public void APowerUpTouchShowsItsTitleAndBuffAndEndsAfterItsDuration() {
 		GameLogic game = Play();
 		Player player = game.GetPlayer();
 		Touch(PowerUp(game, "SpeedBoost"), 0.3f);
@@ -430,7 +430,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job12_ThePauseMenuFreezesThePlayAndResumeGoesOn() {
+	public void ThePauseMenuFreezesThePlayAndResumeGoesOn() {
 		GameLogic game = Play();
 		Player player = game.GetPlayer();
 		Touch(Melon(), 1.5f);
@@ -466,7 +466,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job13_LivesStopAtFiveGrumpiesTakeTheHeartsAndTheLastEndsTheGame() {
+	public void LivesStopAtFiveGrumpiesTakeTheHeartsAndTheLastEndsTheGame() {
 		GameLogic game = Play();
 		// Five at most.
 		game.AddLife(1);
@@ -530,7 +530,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job17_EachCharactersPowerTakesEffect() {
+	public void EachCharactersPowerTakesEffect() {
 		for (int id = 0; id < 8; id++) {
 			GameLogic game = Play(id);
 			Combo combo = game.GetCombo();
@@ -589,7 +589,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job18_MusicStartsOnTheFirstMelonFollowsComboPowerUpsAndGrumpiesAndSoundsStopWhenMuted() {
+	public void MusicStartsOnTheFirstMelonFollowsComboPowerUpsAndGrumpiesAndSoundsStopWhenMuted() {
 		GameLogic game = Play();
 		string[] clips = { "BGM_MAINMUSIC", "BGM_MAXCOMBO", "BGM_POWERUP" };
 		Assert.All(clips, c => Assert.False(Layer(c).isPlaying));
