@@ -203,7 +203,11 @@ public class PlayTests {
 		Vector3 spot = game.GetPlayerObject().transform.position;
 		BallEnemy near = Grumpy(game, spot + new Vector3(spot.x < 17.5f ? 4f : -4f, 0f, 0f));
 		BallEnemy far = Grumpy(game, new Vector3(spot.x < 17.5f ? 33f : 2f, spot.y < 0f ? 12f : -12f, 0f));
+		// The player is out of reach meanwhile: one may bounce into it as it turns.
+		CircleCollider2D body = game.GetPlayerObject().GetComponent<CircleCollider2D>();
+		body.enabled = false;
 		Wait(2.1f);
+		body.enabled = true;
 		Assert.Equal((9, "enemy3"), (forced.gameObject.layer, forced.rBody.sprite.name));
 
 		// Touched within the combo: a life and the combo go, and the Grumpies within 9 units.
