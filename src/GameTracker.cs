@@ -67,10 +67,6 @@ public class GameTracker : MonoBehaviour {
 	/// </summary>
 	float GetLongestComboTimeAux()
 	{
-		if (trackLongestCombo > 0) 
-		{
-			return trackLongestComboTime - gameLogic.GetCombo().GetTrueDuration();
-		}
 		return trackLongestComboTime - gameLogic.GetCombo().GetTrueDuration();
 	}
 
